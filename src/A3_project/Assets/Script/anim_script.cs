@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class anim_script : MonoBehaviour {
+
+    public void close_anim()
+    {
+        this.gameObject.GetComponent<Animator>().enabled = false;
+    }
+	
+}

@@ -1,0 +1,105 @@
+using UnityEngine;
+using System.Collections;
+
+public class ChargingMonster2 : monster
+{
+    void Start()
+    {
+        ground_check();
+        StartCoroutine(ms11_ai());
+    }
+
+    void Update()
+    {
+        ground_check();
+        angry_check();
+    }
+
+    IEnumerator ms11_ai()
+    {
+        while (true)
+        {
+            if (!beatk && grounded)
+            {
+                mode_check();
+                if (mode == 0)
+                {
+                    //normal
+                    int op = Random.Range(-1, 2);
+                    if (op != 0)
+                    {
+                        // move op=-1 left
+                        //      op=1  right
+                        //      op=0  stop
+                        float w_time = think_time;
+                        while (w_time > 0)
+                        {
+                            w_time -= 0.008f;
+                            Move(op);
+                            yield return null;
+                        }
+                        Move(0);
+                    }
+                    else
+                    {
+                        yield return new WaitForSeconds(think_time);
+                    }
+                }
+                else if (mode == 1)
+                {
+                    //angry
+                    float dist = this.transform.position.x - player.transform.position.x;
+                    if (dist < -0.1)
+                    {
+                        Move(1); // right
+                    }
+                    else if (dist > 0.1)
+                    {
+                        Move(-1); // left
+                    }
+                    else
+                    {
+                        Move(0);
+                        yield return new WaitForSeconds(think_time);
+                    }
+                }
+                else
+                {
+                    //mode 2 atking
+                    if (player.transform.position.x > this.transform.position.x && face_left ||
+                        player.transform.position.x < this.transform.position.x && !face_left)
+                    {
+                        //flip
+                        Flip();
+                    }
+                    Move(0);
+                    if (!beatk)
+                    {
+                        ms_rigid.velocity = new Vector2(0, 0.02f);
+                        anim.SetTrigger("msatk");
+                        ms_rigid.velocity = new Vector2(0, 0.02f);
+                        yield return new WaitForSeconds(2.5f);
+                    }
+                }
+            }
+            yield return null;
+        }
+    }
+    void mode_check()
+    {
+        if (Physics2D.OverlapArea(LeftSeePoint.position, RightSeePoint.position, LayerMask.GetMask("player")))
+        {
+            //atking
+            angry_time = 30f;
+            mode = 2;
+        }
+        else if (!Physics2D.OverlapArea(LeftSeePoint.position, RightSeePoint.position, LayerMask.GetMask("player")) && angry)
+        {
+            mode = 1; // if angry , always angry
+        }
+        else
+        {
+            mode = 0; // normal
+        }
+    }
+}

@@ -1,0 +1,58 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class tama_wp05 : MonoBehaviour {
+	
+	public int w_atk = 1;
+	public int w_knockback = 1;
+	public float fly_speed = 0.01f;
+	int lr_x;
+	bool bomb;
+	void Awake () {
+		StartCoroutine (timecount());
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		transform.Translate (lr_x * fly_speed , 0, 0);
+	}
+	void go_fly(int x)
+	{
+		lr_x = x;
+		if (x < 0) {
+			transform.localScale = new Vector3 (-transform.localScale.x, transform.localScale.y, transform.localScale.z);
+		}
+	}
+	void OnTriggerEnter2D(Collider2D who)
+	{
+		if (who.tag == "monster") {
+			int dmg = Random.Range((int)(w_atk *0.9),(int)(w_atk*1.1) + 1);
+			int lr_x = who.gameObject.transform.position.x > transform.position.x ? 1 : -1;
+			who.gameObject.SendMessage ("ApplyHitDamage", new object[]{ dmg, lr_x , w_knockback });
+			if (!bomb) {
+				bomb = true;
+				GetComponent<Animator> ().SetTrigger ("boom");
+				this.lr_x = 0;
+			}
+		}
+		if (who.tag == "wall" || who.tag == "mainfloor") {
+			if (!bomb) {
+				bomb = true;
+				GetComponent<Animator> ().SetTrigger ("boom");
+				this.lr_x = 0;
+			}
+		}
+	}
+
+	void delete()
+	{
+		Destroy (gameObject);
+	}
+
+	IEnumerator timecount()
+	{
+		yield return new WaitForSeconds (20f);
+		Destroy (gameObject);
+	}
+}

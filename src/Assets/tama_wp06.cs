@@ -1,0 +1,43 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class tama_wp06 : MonoBehaviour {
+
+	public int w_atk = 1;
+	public int w_knockback = 1;
+	public float fly_speed = 0.01f;
+	int lr_x;
+	// Use this for initialization
+	void Awake () {
+		StartCoroutine (timecount());
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		transform.Translate (lr_x * fly_speed , 0, 0);
+	}
+	void go_fly(float angle)
+	{
+		lr_x = 1;
+		transform.eulerAngles = new Vector3(0f, 0f, angle);
+	}
+	void OnTriggerEnter2D(Collider2D who)
+	{
+		if (who.tag == "monster") {
+			int dmg = Random.Range((int)(w_atk *0.9),(int)(w_atk*1.1) + 1);
+			int lr_x = who.gameObject.transform.position.x > transform.position.x ? 1 : -1;
+			who.gameObject.SendMessage ("ApplyHitDamage", new object[]{ dmg, lr_x , w_knockback });
+			Destroy (gameObject);
+		}
+		if (who.tag == "wall" || who.tag == "mainfloor") {
+			Destroy (gameObject);
+		}
+	}
+
+	IEnumerator timecount()
+	{
+		yield return new WaitForSeconds (20f);
+		Destroy (gameObject);
+	}
+}
