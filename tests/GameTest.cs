@@ -11,6 +11,11 @@ public abstract class GameTest : IDisposable
     protected GameTest()
     {
         Host.Reset();
+        FreshGame();
+    }
+
+    protected static void FreshGame()
+    {
         btn_uictrl.mybag = new GameObject[44];
         btn_uictrl.mitem_nm1 = new int[16];
         btn_uictrl.mswp_block = new bool[12];
