@@ -203,7 +203,7 @@ public static class Levels
             list[i] = w;
             switch (i + 1)
             {
-                case 1: case 2: w.Box(0.8f, 0.8f, true).enabled = false; w.Add<wp_00>(s => { s.use_sound = use; s.w_atk = i == 0 ? 4 : 9; s.w_speed = 0.4f; }); break;
+                case 1: case 2: Blade(w); w.Add<wp_00>(s => { s.use_sound = use; s.w_atk = i == 0 ? 4 : 9; s.w_speed = 0.4f; }); break;
                 case 3: w.Add<wp_02>(s => { s.use_sound = use; s.shoot_point = point; s.tama = Shot<tama_wp02>("tama_wp02", 5); }); break;
                 case 4: w.Add<wp_03>(s => { s.use_sound = use; s.shoot_point = point; s.tama = Shot<tama_wp03>("tama_wp03", 9); }); break;
                 case 5: w.Add<wp_04>(s => { s.use_sound = use; s.shoot_point = point; s.mana = 10; s.tama = Shot<tama_wp04>("tama_wp04", 10, 300); }); break;
@@ -212,7 +212,7 @@ public static class Levels
                 case 8: w.Add<wp_07>(s => { s.use_sound = use; s.shoot_point = point; s.how_tama = 2; s.tama = Shot<tama_wp07>("tama_wp07", 5, 300); }); break;
                 case 9: w.Add<wp_02>(s => { s.use_sound = use; s.shoot_point = point; s.tama = Shot<tama_wp08>("tama_wp08", 20); }); break;
                 case 10:
-                    w.Box(0.8f, 0.8f, true).enabled = false;
+                    Blade(w);
                     w.Add<wp_09>(s => { s.use_sound = use; s.shoot_point = point; s.w_atk = 17; s.tama = Shot<tama_wp09>("tama_wp09", 8); }); break;
                 case 11: w.Add<wp_10>(s => { s.use_sound = use; s.shoot_point = point; s.mana = 12; s.tama = Shot<tama_wp10>("tama_wp10", 14); }); break;
                 case 12:
@@ -222,6 +222,14 @@ public static class Levels
             }
         }
         return list;
+    }
+
+    // A blade's hit box, in front of the player, on only while the attack clip plays.
+    static void Blade(GameObject w)
+    {
+        var box = w.Box(0.8f, 0.8f, true);
+        box.offset = new Vector2(0.4f, 0);
+        box.enabled = false;
     }
 
     // A player shot prefab: a trigger that flies (some on a Rigidbody2D) and hurts what is tagged "monster".

@@ -7,7 +7,7 @@ public class tama_wp09 : MonoBehaviour {
 	public int w_atk = 1;
 	public int w_knockback = 1;
 	public float fly_speed = 0.01f;
-	int lr_x;
+	float lr_x;
 	// Use this for initialization
 	void Awake () {
 		StartCoroutine (timecount());
@@ -18,7 +18,7 @@ public class tama_wp09 : MonoBehaviour {
 		transform.Translate (lr_x * fly_speed, 0 , 0 );
 	}
 	
-	void go_fly(int x)
+	void go_fly(float x)
 	{
 		lr_x = x;
 		if (x < 0) {

@@ -181,7 +181,6 @@ namespace UnityEngine
             place?.Invoke(copy.transform);
             foreach (var pair in map)
                 if (pair.Key is Component from && !(from is Transform)) CopyFields(from, (Component)pair.Value, map);
-            var wasBuilding = building;
             foreach (var b in Behaviours(copy)) { behaviours.Add(b); if (building) pendingAwake.Add(b); }
             if (!building) foreach (var b in Behaviours(copy)) Wake(b);
             return copy;
@@ -319,6 +318,8 @@ namespace UnityEngine
         public static void SetAxis(string axis, float value) => Input.axes[axis] = value;
         public static void SetMouse(Vector3 position) => Input.mousePosition = position;
         public static bool QuitRequested => Engine.quit;
+        // The active scene objects of that name (copies keep their original's name).
+        public static GameObject[] FindAll(string name) => Engine.scene.Where(g => !g.destroyed && g.activeInHierarchy && g.name == name).ToArray();
         public static IReadOnlyList<string> Errors => Engine.errors;
     }
 }

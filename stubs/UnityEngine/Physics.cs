@@ -108,7 +108,7 @@ namespace UnityEngine
                         if (across && mn.y < smax.y && before[i] >= smax.y - 0.01f && mx.y > smin.y)
                         {
                             body.transform.position += new Vector3(0, smax.y - mn.y, 0);
-                            body.velocity = new Vector2(body.velocity.x, 0);
+                            body.velocity = Vector2.zero;
                             mn.y = smax.y;
                         }
                     }

@@ -1,0 +1,217 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class PlayerTests : GameTest
+{
+    static Transform P => Levels.player.transform;
+    static PlayerCtrl Ctrl => Levels.player.GetComponent<PlayerCtrl>();
+    static Rigidbody2D Body => Levels.player.GetComponent<Rigidbody2D>();
+
+    // The town without its monster, so that nothing but the test touches the player; the first attack cool-down (1 s) is over.
+    static void QuietTown() { Town(); Object.Destroy(Levels.monster); Host.RunFrames(50); }
+
+    static float Walk(float axis, int frames = 10)
+    {
+        float x = P.position.x;
+        Host.SetAxis("Horizontal", axis);
+        Host.RunFrames(frames);
+        Host.SetAxis("Horizontal", 0);
+        return (P.position.x - x) / frames;
+    }
+
+    static void Debuff(int i, float time) { btn_uictrl.debuff_ctrl[i] = time; Host.RunFrames(1); }
+    static void Equip(int cell, int item) { btn_uictrl.mybag[cell] = item < 0 ? null : Levels.items[item]; Host.RunFrames(1); }
+
+    [Fact]
+    public void P1_start_point_and_walking()
+    {
+        PlayerCtrl.start_point = 2;
+        QuietTown();
+        Assert.Equal(8f, P.position.x, 3);
+        Assert.Equal(0.03f, Walk(1), 4);
+        Assert.False(Ctrl.face_left);
+        Assert.Equal(-0.03f, Walk(-1), 4);
+        Assert.True(Ctrl.face_left && P.localScale.x == -1);
+        Equip(35, 4);
+        Assert.Equal(0.04f, Walk(1), 4);
+        Equip(35, -1);
+        Debuff(8, 10);
+        Assert.Equal(0.021f, Walk(1), 4);
+        Debuff(8, 0);
+        Debuff(7, 10);
+        Assert.Equal(-0.03f, Walk(1), 4);
+        Debuff(7, 0);
+        Debuff(9, 10);
+        Assert.Equal(0.03f, Mathf.Abs(Walk(0)), 4);
+        Debuff(9, 0);
+        Debuff(5, 10);
+        Assert.Equal(0f, Walk(1), 4);
+        Debuff(5, 0);
+
+        Host.Build(() => Levels.Obj("wall", P.position.x + 1.5f, 1, tag: "wall").Box(1, 3));
+        Host.SetAxis("Horizontal", 1);
+        Host.RunFrames(40);
+        Assert.Equal(1.2f, Body.velocity.x, 3);
+    }
+
+    [Fact]
+    public void P2_jump()
+    {
+        QuietTown();
+        Press("Jump");
+        Assert.Equal(7f, Body.velocity.y, 3);
+        Host.RunFrames(5);
+        Press("Jump");
+        Assert.True(Body.velocity.y < 6f);
+        Host.RunFrames(100);
+        Assert.Equal(0.5f, P.position.y, 3);
+        Debuff(3, 10);
+        Press("Jump");
+        Assert.Equal(0f, Body.velocity.y, 3);
+        Debuff(3, 0);
+        Equip(35, 35);
+        Press("Jump");
+        Assert.Equal(8.75f, Body.velocity.y, 3);
+        Host.RunFrames(100);
+        Equip(36, 36);
+        Press("Jump");
+        Host.RunFrames(10);
+        Press("Jump");
+        Assert.Equal(8.75f, Body.velocity.y, 3);
+        Host.RunFrames(5);
+        Press("Jump");
+        Assert.True(Body.velocity.y < 8f);
+    }
+
+    [Fact]
+    public void P3_attack_and_quick_slots()
+    {
+        QuietTown();
+        var anim = Levels.weapons[0].GetComponent<Animator>();
+        Assert.Equal(0.4f, Ctrl.atkcd);
+        Press("atk");
+        Assert.True(anim.GetBool("p_atk"));
+        anim.ResetTrigger("p_atk");
+        Press("atk");
+        Assert.False(anim.GetBool("p_atk"));
+        Host.RunFrames(20);
+        Press("Jump");
+        Host.RunFrames(3);
+        Press("atk");
+        Assert.True(anim.GetBool("p_jatk") && !anim.GetBool("p_atk"));
+        anim.ResetTrigger("p_jatk");
+        Host.RunFrames(80);
+        foreach (var window in new[] { Levels.bag, Levels.sys, Levels.ms })
+        {
+            window.SetActive(true);
+            Press("atk");
+            window.SetActive(false);
+        }
+        Debuff(4, 10);
+        Press("atk");
+        Assert.False(anim.GetBool("p_atk"));
+        Debuff(4, 0);
+        Press("atk");
+        Assert.True(anim.GetBool("p_atk"));
+
+        var mpoints = Ctrl.mpoint;
+        Press("two");
+        Assert.Equal(39, PlayerCtrl.nowwpnum);
+        btn_uictrl.mybag[41] = Levels.items[8];
+        Press("three");
+        Assert.Equal(41, PlayerCtrl.nowwpnum);
+        Assert.Equal(mpoints[2].transform.position.x, Ctrl.mark.transform.position.x);
+        Assert.True(Levels.weapons[2].activeSelf && !Levels.weapons[0].activeSelf);
+        Assert.Equal(0.5f, Ctrl.atkcd);
+        Press("one");
+        Assert.True(Levels.weapons[0].activeSelf && !Levels.weapons[2].activeSelf);
+        Assert.Equal(mpoints[0].transform.position.x, Ctrl.mark.transform.position.x);
+        Assert.Equal(0.4f, Ctrl.atkcd);
+    }
+
+    [Fact]
+    public void P4_melee_weapons()
+    {
+        QuietTown();
+        var ms = Build(() => Levels.Monster<LungeMeleeMonster>("target", -0.9f, 0.3f, 60)).GetComponent<monster>();
+        Walk(-1, 1);
+        HpMpController.nowmp = 50;
+        Press("atk");
+        Assert.True(Clips.Attack());
+        Assert.InRange(ms.Hp, 60 - 4, 60 - 3);
+        Assert.Equal(53, HpMpController.nowmp);
+        Assert.True(ms.transform.position.x < -0.95f);
+
+        int hp = ms.Hp;
+        Equip(35, 1);
+        btn_uictrl.mybag[40] = Levels.items[24];
+        Press("two");
+        Walk(-1, 5);
+        Host.RunFrames(30);
+        Press("atk");
+        Assert.True(Clips.Attack());
+        Assert.InRange(hp - ms.Hp, 18, 22);
+        Assert.Equal(56, HpMpController.nowmp);
+    }
+
+    [Theory]
+    [InlineData(3, "tama_wp02", 1, 0)]
+    [InlineData(4, "tama_wp03", 1, 0)]
+    [InlineData(5, "tama_wp04", 2, 10)]
+    [InlineData(6, "tama_wp05", 1, 10)]
+    [InlineData(7, "tama_wp06", 3, 8)]
+    [InlineData(8, "tama_wp07", 2, 0)]
+    [InlineData(9, "tama_wp08", 1, 0)]
+    [InlineData(10, "tama_wp09", 1, 0)]
+    [InlineData(11, "tama_wp10", 1, 12)]
+    [InlineData(12, "tama_wp11_1", 1, 12)]
+    [InlineData(13, "tama_wp12", 3, 15)]
+    public void P5_ranged_weapons(int witemno, string shot, int count, int mana)
+    {
+        QuietTown();
+        btn_uictrl.mybag[39] = Levels.items[Levels.weaponItems[witemno - 1]];
+        Host.RunFrames(1);
+        Assert.True(Levels.weapons[witemno - 1].activeSelf);
+        Assert.Equal(0.5f, Ctrl.atkcd);
+        var cam = Camera.main.WorldToScreenPoint(P.position);
+        Host.SetMouse(cam + new Vector3(100, 100, 0));
+        HpMpController.nowmp = 50;
+        if (witemno == 10) { Press("Jump"); Host.RunFrames(2); }
+        Press("atk");
+        Assert.True(Clips.Attack());
+        Host.RunFrames(10);
+        var shots = Host.FindAll(shot);
+        Assert.Equal(count, shots.Length);
+        Assert.Equal(50 - mana, HpMpController.nowmp);
+        Assert.All(shots, s => Assert.True(witemno == 13 ? s.transform.position.y > 1.5f : s.transform.position.x > 0.6f));
+        if (witemno == 4 || witemno == 7 || witemno == 11)
+            Assert.All(shots, s => Assert.True(s.transform.position.y > 0.7f));
+
+        Walk(-1, 1);
+        Host.RunFrames(60);
+        foreach (var s in shots) Object.Destroy(s);
+        Press("atk");
+        Clips.Attack();
+        Host.RunFrames(10);
+        Assert.All(Host.FindAll(shot), s => Assert.True(s.transform.position.x < P.position.x));
+        if (mana == 0) return;
+
+        Host.RunFrames(60);
+        foreach (var s in Host.FindAll(shot)) Object.Destroy(s);
+        HpMpController.nowmp = mana - 1;
+        Press("atk");
+        Clips.Attack();
+        Assert.Empty(Host.FindAll(shot));
+        Assert.Equal(mana - 1, HpMpController.nowmp);
+        Equip(35, 37);
+        Host.RunFrames(60);
+        Press("atk");
+        Clips.Attack();
+        Host.RunFrames(10);
+        Assert.Equal(count, Host.FindAll(shot).Length);
+        Assert.Equal(100 - mana / 2, HpMpController.nowhp);
+        Assert.Equal(mana - 1, HpMpController.nowmp);
+    }
+}
