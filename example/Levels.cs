@@ -1,6 +1,7 @@
 // The host's part: builds the title (level 0) and the town (level 1) in code, as the Unity scenes and prefabs would,
 // with every field set as the inspector would before Awake. Art and sounds are blank placeholders.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -11,6 +12,7 @@ public static class Levels
     public static GameObject loadCtrl, title, movie, player, uictrl, bag, sys, ms, shop, monster, chest, cam, canvas, hud, itemword;
     public static GameObject[] items, weapons, cells;
     public static GameObject hittext, effect;
+    public static Dictionary<string, GameObject> shots = new Dictionary<string, GameObject>();
 
     // ---- building blocks
     public static GameObject Obj(string name, float x = 0, float y = 0, GameObject parent = null, string tag = null, string layer = null)
@@ -232,13 +234,13 @@ public static class Levels
         box.enabled = false;
     }
 
-    // A player shot prefab: a trigger that flies (some on a Rigidbody2D) and hurts what is tagged "monster".
+    // A player shot prefab: a trigger on a Rigidbody2D (kinematic unless it is thrown) that hurts what is tagged "monster".
     static GameObject Shot<T>(string name, int atk, float high = 0, Action<T> set = null) where T : MonoBehaviour
     {
         var s = Obj(name);
         s.Box(0.2f, 0.2f, true);
         s.Add<Animator>();
-        if (high > 0) s.Add<Rigidbody2D>();
+        s.Add<Rigidbody2D>(r => r.isKinematic = high == 0);
         var t = s.Add<T>(set);
         foreach (var f in new[] { "w_atk", "fly_speed", "fly_high" })
         {
@@ -246,7 +248,7 @@ public static class Levels
             if (field == null) continue;
             field.SetValue(t, f == "w_atk" ? atk : f == "fly_speed" ? (high > 0 ? 300f : 0.15f) : (object)high);
         }
-        return Host.Prefab(s);
+        return shots[name] = Host.Prefab(s);
     }
 
     static void Ui()

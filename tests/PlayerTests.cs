@@ -215,3 +215,196 @@ public class PlayerTests : GameTest
         Assert.Equal(mana - 1, HpMpController.nowmp);
     }
 }
+
+public class PlayerStateTests : GameTest
+{
+    static PlayerCtrl Ctrl => Levels.player.GetComponent<PlayerCtrl>();
+
+    static void QuietTown() { Town(); Object.Destroy(Levels.monster); Host.RunFrames(50); }
+
+    static GameObject Fire(string shot, params object[] dir)
+    {
+        var s = Object.Instantiate(Levels.shots[shot], new Vector3(0.5f, 0.3f, 0), Quaternion.identity);
+        if (dir.Length == 0) s.SendMessage("go_fly"); else s.SendMessage("go_fly", dir[0]);
+        return s;
+    }
+
+    static be_hit_text LastNumber() => Host.FindAll("hit_text").Last().GetComponent<be_hit_text>();
+
+    [Fact]
+    public void P6_player_shots()
+    {
+        QuietTown();
+        var ms = Build(() => Levels.Monster<LungeMeleeMonster>("target", 3, 0.3f, 200)).GetComponent<monster>();
+        ms.transform.localScale = new Vector3(-1, 1, 1);
+        HpMpController.nowmp = 50;
+        var straight = Fire("tama_wp02", 1);
+        Host.RunFrames(30);
+        Assert.True(straight == null);
+        Assert.InRange(200 - ms.Hp, 4, 5);
+        Assert.Equal(53, HpMpController.nowmp);
+
+        int hp = ms.Hp;
+        var back = Fire("tama_wp03", 0f);
+        Host.RunFrames(20);
+        Assert.True(hp > ms.Hp);
+        float x = back.transform.position.x;
+        Host.RunFrames(5);
+        Assert.True(back.transform.position.x < x);
+        Host.RunFrames(200);
+        Assert.True(back == null);
+
+        var boom = Fire("tama_wp05", 1);
+        Host.RunFrames(30);
+        Assert.True(boom.GetComponent<Animator>().GetBool("boom"));
+        x = boom.transform.position.x;
+        Host.RunFrames(5);
+        Assert.Equal(x, boom.transform.position.x);
+        boom.SendMessage("delete");
+        Host.RunFrames(1);
+        Assert.True(boom == null);
+
+        var split = Fire("tama_wp11_1", 0f);
+        Host.RunFrames(30);
+        Assert.True(split.GetComponent<Animator>().GetBool("boom"));
+        split.SendMessage("boom_shoot");
+        var parts = Host.FindAll("tama_wp11_2");
+        var from = parts.Select(p => p.transform.position).ToArray();
+        Host.RunFrames(2);
+        var moved = parts.Select((p, i) => p.transform.position - from[i]).ToArray();
+        Assert.Equal(4, parts.Length);
+        Assert.Equal(new[] { 1, 0, -1, 0 }, moved.Select(m => System.Math.Sign(System.Math.Round(m.y, 3))));
+        Assert.Equal(new[] { 0, -1, 0, 1 }, moved.Select(m => System.Math.Sign(System.Math.Round(m.x, 3))));
+
+        var spin = Fire("tama_wp07", 1f);
+        Host.RunFrames(3);
+        Assert.Equal(-1f, spin.transform.localScale.x);
+        Assert.Equal(357f, spin.transform.eulerAngles.z, 2);
+
+        var up = Fire("tama_wp12");
+        Host.RunFrames(990);
+        Assert.True(up != null && up.transform.position.y > 100);
+        Host.RunFrames(20);
+        Assert.True(up == null);
+    }
+
+    [Fact]
+    public void P7_hp_potion()
+    {
+        QuietTown();
+        HpMpController.nowhp = 50;
+        Press("usehppo");
+        Assert.Equal((75, 2), (HpMpController.nowhp, btn_uictrl.nowhppo));
+        Assert.True(Ctrl.hpwater_sound.isPlaying);
+        Assert.Equal(("num2", "num5"), (LastNumber().lnum_ten.sprite.name, LastNumber().rnum_one.sprite.name));
+        Assert.Equal(1f, LastNumber().rnum_one.color.g);
+        HpMpController.nowhp = 90;
+        Press("usehppo");
+        Assert.Equal(100, HpMpController.nowhp);
+        Assert.Equal(("num1", "num0"), (LastNumber().lnum_ten.sprite.name, LastNumber().rnum_one.sprite.name));
+        Press("usehppo");
+        Assert.Equal(0, btn_uictrl.nowhppo);
+        Assert.False(LastNumber().lnum_ten.gameObject.activeSelf);
+        Assert.Equal("num0", LastNumber().rnum_one.sprite.name);
+        HpMpController.nowhp = 50;
+        Press("usehppo");
+        Assert.Equal(50, HpMpController.nowhp);
+    }
+
+    [Fact]
+    public void P8_taking_damage()
+    {
+        QuietTown();
+        var pic = Levels.weapons[0].GetComponent<SpriteRenderer>();
+        Levels.player.SendMessage("be_atk", new object[] { 12, -1 });
+        Assert.Equal(88, HpMpController.nowhp);
+        Assert.True(PlayerCtrl.beatking);
+        Assert.Equal(("num1", "num2"), (LastNumber().lnum_ten.sprite.name, LastNumber().rnum_one.sprite.name));
+        Assert.Equal(0f, LastNumber().rnum_one.color.g);
+        Levels.player.SendMessage("be_atk", new object[] { 12, -1 });
+        Assert.Equal(88, HpMpController.nowhp);
+        float low = 1;
+        for (int i = 0; i < 20; i++) { Host.RunFrames(1); low = Mathf.Clamp(low, 0, pic.color.a); }
+        Assert.Equal(0.7f, low, 3);
+        Assert.True(Levels.player.transform.position.x < -0.1f);
+        Host.RunFrames(10);
+        Assert.False(PlayerCtrl.beatking);
+        Assert.Equal(1f, pic.color.a);
+        Host.RunFrames(50);
+        Assert.Equal(0.5f, Levels.player.transform.position.y, 3);
+
+        Equip(35, 41);
+        Levels.player.SendMessage("be_atk", new object[] { 10, 1 });
+        Assert.Equal(78, HpMpController.nowhp);
+        HpMpController.nowhp = 15;
+        Host.RunFrames(30);
+        Levels.player.SendMessage("be_atk", new object[] { 10, 1 });
+        Assert.Equal(10, HpMpController.nowhp);
+    }
+
+    static void Equip(int cell, int item) { btn_uictrl.mybag[cell] = Levels.items[item]; Host.RunFrames(1); }
+
+    static int Seed(bool revive)
+    {
+        for (int s = 0; ; s++) { Random.InitState(s); if ((Random.Range(1, 9) == 1) == revive) return s; }
+    }
+
+    [Fact]
+    public void P9_death()
+    {
+        Levels.Register();
+        Host.RegisterLevel(3, Levels.Town);
+        Host.LoadLevel(3);
+        Host.RunFrames(5);
+        Ctrl.bgm.Play();
+        HpMpController.nowhp = 0;
+        Host.RunFrames(1);
+        Assert.True(PlayerCtrl.playerdie && Ctrl.p_die.isPlaying && !Ctrl.bgm.isPlaying);
+        Assert.True(Levels.weapons[0].GetComponent<Animator>().GetBool("p_die"));
+        Host.RunFrames(145);
+        Assert.Equal(3, Application.loadedLevel);
+        Host.RunFrames(40);
+        Assert.Equal(1, Application.loadedLevel);
+        Assert.Equal(1, PlayerCtrl.start_point);
+        Host.RunFrames(2);
+        Assert.Equal(-8f, Levels.player.transform.position.x, 3);
+        Assert.Equal(100, HpMpController.nowhp);
+        Assert.False(PlayerCtrl.playerdie);
+
+        Equip(35, 3);
+        HpMpController.nowhp = 0;
+        Random.InitState(Seed(true));
+        Host.RunFrames(1);
+        Assert.Equal(100, HpMpController.nowhp);
+        Assert.False(PlayerCtrl.playerdie);
+        HpMpController.nowhp = 0;
+        Random.InitState(Seed(false));
+        Host.RunFrames(1);
+        Assert.True(PlayerCtrl.playerdie);
+        Assert.Equal(0, HpMpController.nowhp);
+    }
+
+    [Fact]
+    public void P10_hp_mp_display()
+    {
+        QuietTown();
+        var hud = Levels.hud.GetComponent<HpMpController>();
+        HpMpController.nowhp = 150; HpMpController.nowmp = -5;
+        Host.RunFrames(1);
+        Assert.Equal((100, 0), (HpMpController.nowhp, HpMpController.nowmp));
+        HpMpController.nowhp = 37; HpMpController.nowmp = 500;
+        Host.RunFrames(1);
+        Assert.Equal(100, HpMpController.nowmp);
+        Assert.Equal(0.37f, hud.hpbar.transform.localScale.x, 4);
+        Assert.Equal("37/100", hud.hptext.GetComponent<Text>().text);
+        Assert.False(hud.red_hp.activeSelf);
+        HpMpController.nowhp = 15; HpMpController.nowmp = 30;
+        Host.RunFrames(1);
+        Assert.True(hud.red_hp.activeSelf);
+        Assert.Equal(0.3f, hud.mpbar.transform.localScale.x, 4);
+        Equip(35, 6);
+        Host.RunFrames(1);
+        Assert.Equal("30/120", hud.mptext.GetComponent<Text>().text);
+        Assert.Equal(0.25f, hud.mpbar.transform.localScale.x, 4);
+    }
+}
