@@ -48,6 +48,7 @@ public static class Levels
     {
         Host.RegisterLevel(0, Title);
         Host.RegisterLevel(1, Town);
+        Host.RegisterLevel(5, Boss);
     }
 
     // ---- level 0: the opening movie, the title and the loading screen
@@ -120,8 +121,8 @@ public static class Levels
         return Host.Prefab(e);
     }
 
-    // ---- level 1: the town
-    public static void Town()
+    // ---- what every playing level has: the loading screen, sounds, ground and walls, the player, the HUD and UI, the camera
+    static void Stage()
     {
         items = Items();
         hittext = HitText();
@@ -151,7 +152,12 @@ public static class Levels
         var back = Obj("bg0", 0, 0);
         var front = Obj("fg0", 0, 0);
         cam.Add<camerafw>(c => { c.bg = new[] { back }; c.fg = new[] { front }; c.cameraxy_max = Enumerable.Repeat(new Vector2(12, 3), 6).ToArray(); });
+    }
 
+    // ---- level 1: the town
+    public static void Town()
+    {
+        Stage();
         monster = Monster<WalkingMonster>("ms00", 4, 0.5f);
         chest = Chest(0, 27, -3);
 
@@ -160,6 +166,62 @@ public static class Levels
         var keeper = Host.Prefab(keep);
         Obj("all_scene_obj").Add<all_scene_obj>(a => a.target = keeper);
         Obj("justtest").Add<justtest>(j => j.uictrl = uictrl);
+    }
+
+    // ---- level 5: the boss stage
+    public static GameObject boss, stageCtrl, clearBg;
+    public static readonly string[] skillEvents = { "skill_kaminali", "skill_mahotama", "skill_sword", "skill_kemuri", "skill_beam", "skill_mahoboru" };
+
+    public static void Boss()
+    {
+        Stage();
+        Obj("sp_tamawall", 0, 0.2f, tag: "sp_tamawall").Box(40, 0.4f, true);
+        var point = Obj("battle_point", 2, 0);
+        var hpUi = Ui("boss_hp", canvas, active: false);
+        var hpBar = Ui("boss_hp_bar", hpUi);
+        clearBg = Ui("clear_bg", canvas);
+        clearBg.GetComponent<Image>().raycastTarget = false;
+        clearBg.Add<Animator>();
+        clearBg.Add<anim_script>();
+        var text = Ui("clear_text", clearBg, "");
+        var tip = Ui("tip", clearBg, active: false);
+        clearBg.SetActive(false);
+        stageCtrl = Obj("boss_stage_ctrl");
+        boss = Obj("boss", 12, 1, tag: "monster");
+        stageCtrl.Add<boss_stage_ctrl>(b =>
+        {
+            b.load_ctrl = loadCtrl; b.player = player; b.boss = boss; b.battle_point = point.transform; b.clear_bg = clearBg;
+            b.clear_text = text.GetComponent<Text>(); b.all_ctext = new[] { "恭喜通關", "夢境恢復了平靜\\n謝謝遊玩", "製作人員" }; b.tip = tip;
+            b.bgm = stageCtrl.Sound("boss_bgm"); b.clear = stageCtrl.Sound("clear");
+        });
+        boss.Add<Animator>();
+        boss.Add<Rigidbody2D>(r => r.gravityScale = 0);
+        boss.Box(1, 1.5f, true);
+        Obj("sp8", -0.5f, 0, boss, "sp8");
+        var shoot = Obj("boss_shoot_point", -0.6f, 0, boss).transform;
+        var kinds = new[] { typeof(boss_sk3), typeof(boss_sk4), typeof(boss_sk5), typeof(boss_sk6), typeof(boss_sk7), typeof(boss_sk8) };
+        boss.Add<boss_ctrl>(b =>
+        {
+            b.stage_mng = stageCtrl.GetComponent<boss_stage_ctrl>(); b.anim = boss.GetComponent<Animator>(); b.body_rigid = boss.GetComponent<Rigidbody2D>();
+            b.hp_ui = hpUi; b.hp_bar = hpBar; b.player = player; b.low_atk = 3; b.high_atk = 5;
+            b.particle_beatk = effect; b.hittext = hittext; b.beatk_sound = boss.Sound("boss_beatk");
+            b.tama = kinds.Select(k => Skill(k)).ToArray();
+            b.act3_tpoint = Enumerable.Range(0, 5).Select(i => Obj("act3_" + i, -4 + 4 * i, 3).transform).ToArray();
+            b.act4_tpoint = b.act5_tpoint = b.act6_tpoint = b.act7_tpoint = b.act8_tpoint = shoot;
+        });
+    }
+
+    // A boss skill prefab: a trigger on a Rigidbody2D (the bouncing ball sk7 falls, the others are kinematic).
+    static GameObject Skill(Type kind)
+    {
+        var s = Obj(kind.Name);
+        s.Box(0.5f, 0.5f, true);
+        s.Add<Animator>();
+        s.Add<Rigidbody2D>(r => r.isKinematic = kind != typeof(boss_sk7));
+        var c = (MonoBehaviour)s.AddComponent(kind);
+        foreach (var f in new[] { "low_atk", "high_atk" }) kind.GetField(f).SetValue(c, f == "low_atk" ? 3 : 5);
+        kind.GetField("fly_speed")?.SetValue(c, 0.1f);
+        return Host.Prefab(s);
     }
 
     static void Player()

@@ -341,7 +341,7 @@ public class boss_ctrl : MonoBehaviour {
         }
     }
     //受攻擊
-    public void mbe_atk(object[] deta)
+    public void ApplyHitDamage(object[] deta)
     {
         if (state != 9)
         {
