@@ -381,24 +381,57 @@ public static class Levels
         });
     }
 
-    // A monster as its prefab would be: Animator, Rigidbody2D, a solid box tagged "monster", the sight and ground points, the HP bar.
+    // A monster as its prefab would be: Animator, Rigidbody2D (no gravity for the flying kinds), a solid box tagged "monster",
+    // the sight and ground points, the HP bar, and its shot and shoot points where the kind has them.
+    public static readonly Type[] flyers = { typeof(FlyingShooterMonster), typeof(ContactFlyerMonster), typeof(FlyingPatrolMonster),
+        typeof(HoverShooterMonster), typeof(HoveringMonster), typeof(ShooterMonster2) };
+
     public static GameObject Monster<T>(string name, float x, float y, int hp = 10, Action<T> set = null) where T : monster
+        => Monster(typeof(T), name, x, y, hp, m => set?.Invoke((T)m));
+
+    public static GameObject Monster(Type kind, string name, float x, float y, int hp = 10, Action<monster> set = null)
     {
         var m = Obj(name, x, y, tag: "monster");
         m.Add<Animator>();
-        m.Add<Rigidbody2D>();
+        m.Add<Rigidbody2D>(r => r.gravityScale = flyers.Contains(kind) ? 0 : 1);
         m.Box(0.6f, 0.6f);
         Obj("l_point", -0.25f, -0.35f, m); Obj("r_point", 0.25f, -0.35f, m);
         Obj("l_see", -2.5f, -0.5f, m); Obj("r_see", 0.5f, 0.5f, m);
         var hppic = Obj("hppic", 0, 0.5f, m);
         hppic.Add<SpriteRenderer>(s => s.enabled = false);
-        m.Add<T>(s =>
-        {
-            s.Hp = hp; s.LowAttack = 2; s.high_atk = 4; s.speed = 0.02f; s.jump_high = 200; s.think_time = 0.5f; s.face_left = true;
-            s.hittext = hittext; s.hppic = hppic; s.particle_beatk = effect; s.drop_item = new[] { items[15], items[16], items[17] };
-            set?.Invoke(s);
-        });
+        var point = Obj("shoot_point", -0.3f, 0, m);
+        var ms = (monster)m.AddComponent(kind);
+        ms.Hp = hp; ms.LowAttack = 2; ms.high_atk = 4; ms.speed = 0.02f; ms.jump_high = 200; ms.think_time = 0.5f; ms.face_left = true;
+        ms.hittext = hittext; ms.hppic = hppic; ms.particle_beatk = effect; ms.drop_item = new[] { items[15], items[16], items[17] };
+        var tama = kind.GetField("tama");
+        tama?.SetValue(ms, kind == typeof(ShooterMonster) ? MonsterShot<tama_ms01>() : kind == typeof(MeleeMonster) ? MonsterShot<tama_ms04>()
+            : kind == typeof(ArcherMonster) ? MonsterShot<tama_ms16>() : kind == typeof(LeapingShooterMonster) ? MonsterShot<tama_ms18>() : MonsterShot<tama_ms02>());
+        if (ms is FlyingShooterMonster f) f.shoot_point = point;
+        if (ms is GunnerMonster g) { g.shoot_p = point.transform; g.have_shoot_p = true; }
+        if (ms is ShooterMonster2 s2) { s2.spoint = point.transform; s2.l_spoint = Obj("l_spoint", -1.5f, -0.5f, m).transform; s2.r_spoint = Obj("r_spoint", 0.5f, 0.5f, m).transform; }
+        set?.Invoke(ms);
         return m;
+    }
+
+    // A monster shot prefab: a trigger on a Rigidbody2D (the arcing ones fall) that hurts the player's body and may set a debuff.
+    public static GameObject MonsterShot<T>(Action<T> set = null) where T : MonoBehaviour
+    {
+        var s = Obj(typeof(T).Name);
+        s.Box(0.3f, 0.3f, true);
+        s.Add<Animator>();
+        bool arc = typeof(T) == typeof(tama_ms04) || typeof(T) == typeof(tama_ms16);
+        s.Add<Rigidbody2D>(r => r.isKinematic = !arc);
+        var t = s.Add<T>();
+        switch (t)
+        {
+            case tama_ms01 a: a.low_atk = 3; a.high_atk = 5; a.fly_speed = 0.1f; break;
+            case tama_ms02 b: b.low_atk = 3; b.high_atk = 5; b.fly_speed = 0.1f; b.debuff = 9; break;
+            case tama_ms04 c: c.low_atk = 3; c.high_atk = 5; c.fly_high = 60; break;
+            case tama_ms16 d: d.low_atk = 3; d.high_atk = 5; d.fly_speed = 40; d.fly_high = 250; break;
+            case tama_ms18 e: e.debuff = 6; break;
+        }
+        set?.Invoke(t);
+        return Host.Prefab(s);
     }
 
     public static GameObject Chest(int num, int item, float x)
