@@ -110,4 +110,164 @@ public class MonsterTests : GameTest
         Assert.True(far == null && near != null);
         Assert.Equal(2, make_monster_ctrl.now_m[0]);
     }
+
+    // kind, wanders when calm, chases when angry, what it does with the player in its sight
+    [Theory]
+    [InlineData(typeof(WalkingMonster), true, true, "approach")]
+    [InlineData(typeof(ShooterMonster), true, true, "nothing until angry")]
+    [InlineData(typeof(FlyingShooterMonster), true, true, "attack")]
+    [InlineData(typeof(JumpingMonster), false, false, "attack")]
+    [InlineData(typeof(MeleeMonster), true, true, "attack")]
+    [InlineData(typeof(ChargingMonster), false, true, "attack")]
+    [InlineData(typeof(PatrolWalkerMonster), true, false, "nothing")]
+    [InlineData(typeof(LungeMeleeMonster), false, false, "attack")]
+    [InlineData(typeof(ArcherMonster), true, true, "attack")]
+    [InlineData(typeof(ChargingMonster2), true, true, "attack")]
+    [InlineData(typeof(ContactFlyerMonster), true, true, "attack")]
+    [InlineData(typeof(FlyingPatrolMonster), true, true, "approach")]
+    [InlineData(typeof(GunnerMonster), true, true, "attack")]
+    [InlineData(typeof(HoverShooterMonster), true, true, "attack")]
+    [InlineData(typeof(HoveringMonster), true, true, "approach")]
+    [InlineData(typeof(JumpingMeleeMonster), true, true, "attack")]
+    [InlineData(typeof(LeapingShooterMonster), true, true, "attack")]
+    [InlineData(typeof(ShooterMonster2), true, true, "attack")]
+    [InlineData(typeof(ShootingJumperMonster), true, true, "attack")]
+    public void M4_ai_of_each_kind(Type kind, bool wanders, bool chases, string inSight)
+    {
+        QuietTown();
+        bool fly = Levels.flyers.Contains(kind);
+        var m = Place(kind, 6, y: fly ? 0.5f : 0.3f);
+        var air = Place(kind, -6, y: 3);
+        air.GetComponent<Rigidbody2D>().gravityScale = 0;
+        Host.RunFrames(300);
+        Assert.Equal(wanders, Mathf.Abs(m.transform.position.x - 6) > 0.05f);
+        Assert.Equal(fly && wanders, Mathf.Abs(air.transform.position.x + 6) > 0.05f);
+        Object.Destroy(air.gameObject);
+
+        m.transform.position = new Vector3(8, m.transform.position.y, 0);
+        Hit(m, 1);
+        Host.RunFrames(40);
+        float far = Vector2.Distance(m.transform.position, P.position);
+        Host.RunFrames(300);
+        Assert.Equal(chases, Vector2.Distance(m.transform.position, P.position) < far - 0.5f);
+        Object.Destroy(m.gameObject);
+        Host.RunFrames(1);
+
+        if (kind == typeof(PatrolWalkerMonster))
+        {
+            var walker = Place(kind, 18);
+            Host.RunFrames(40);
+            Assert.True(walker.transform.position.x > 18.7f);
+            Host.RunFrames(100);
+            Assert.True(walker.transform.position.x < 18.5f);
+            return;
+        }
+        var near = Place(kind, P.position.x + 0.6f, false, fly ? 0.5f : 0.3f);
+        var anim = near.GetComponent<Animator>();
+        float x0 = near.transform.position.x;
+        for (int i = 0; i < 250 && !anim.GetBool("msatk"); i++) Host.RunFrames(1);
+        Assert.Equal(inSight == "attack", anim.GetBool("msatk"));
+        Assert.Equal(inSight == "attack" || inSight == "approach", near.face_left);
+        if (near is LeapingShooterMonster leap)
+        {
+            Assert.Equal(2, anim.GetInteger("atk_type"));
+            leap.shoot_range = 0.1f;
+            anim.ResetTrigger("msatk");
+            for (int i = 0; i < 250 && !anim.GetBool("msatk"); i++) Host.RunFrames(1);
+            Assert.Equal(1, anim.GetInteger("atk_type"));
+        }
+    }
+
+    [Fact]
+    public void M5_monster_shots()
+    {
+        QuietTown();
+        var gunner = Place(typeof(GunnerMonster), 3);
+        gunner.gameObject.SendMessage("ms12_atk");
+        var shot = Host.FindAll("tama_ms02").Single();
+        Assert.Equal((-1, -1f), (shot.GetComponent<tama_ms02>().lr_x, shot.transform.localScale.x));
+        Host.RunFrames(40);
+        Assert.True(shot == null);
+        Assert.InRange(HpMpController.nowhp, 95, 97);
+        Assert.InRange(btn_uictrl.debuff_ctrl[8], 9, 10);
+        var still = Object.Instantiate(((GunnerMonster)gunner).tama, new Vector3(-10, 1, 0), Quaternion.identity);
+        Host.RunFrames(495);
+        Assert.True(still != null);
+        Host.RunFrames(10);
+        Assert.True(still == null);
+        Host.Build(() => Levels.Obj("itemground", -10, 1, layer: "itemground").Box(1, 1));
+        var grounded = Object.Instantiate(((GunnerMonster)gunner).tama, new Vector3(-8, 1, 0), Quaternion.identity).GetComponent<tama_ms02>();
+        grounded.lr_x = -1;
+        grounded.ground_del = true;
+        Host.RunFrames(20);
+        Assert.True(grounded == null);
+
+        btn_uictrl.debuff_ctrl = new float[10];
+        var bounce = Object.Instantiate(((ShooterMonster)Place(typeof(ShooterMonster), -15)).tama, new Vector3(15, 0.5f, 0), Quaternion.identity);
+        bounce.GetComponent<tama_ms01>().lr_x = 1;
+        Host.RunFrames(100);
+        Assert.Equal(-1, bounce.GetComponent<tama_ms01>().lr_x);
+        Host.RunFrames(160);
+        Assert.True(bounce == null);
+        Assert.InRange(btn_uictrl.debuff_ctrl[7], 9, 10);
+
+        Place(typeof(MeleeMonster), 3).gameObject.SendMessage("ms04_atk");
+        var arc = Host.FindAll("tama_ms04").Single();
+        Host.RunFrames(5);
+        Assert.True(arc.GetComponent<Rigidbody2D>().velocity.y > 0 && arc.transform.position.x < 2.9f);
+        Host.RunFrames(150);
+        Assert.True(arc == null);
+
+        Place(typeof(ArcherMonster), 3).gameObject.SendMessage("ms16_atk");
+        var boom = Host.FindAll("tama_ms16").Single();
+        Host.RunFrames(60);
+        Assert.True(boom.GetComponent<Animator>().GetBool("boom") && boom.GetComponent<Rigidbody2D>().isKinematic);
+        boom.SendMessage("delete");
+        Host.RunFrames(1);
+        Assert.True(boom == null);
+
+        var leap = Place(typeof(LeapingShooterMonster), 3);
+        Host.RunFrames(40);
+        leap.gameObject.SendMessage("ms18_atk2");
+        var zone = Host.FindAll("tama_ms18").Single();
+        zone.transform.position = P.position;
+        Host.RunFrames(2);
+        Assert.InRange(btn_uictrl.debuff_ctrl[5], 9, 10);
+        Host.RunFrames(150);
+        Assert.True(zone == null);
+        leap.gameObject.SendMessage("ms18_atk1");
+        Assert.True(leap.GetComponent<Rigidbody2D>().velocity.x < 0 && leap.GetComponent<Rigidbody2D>().velocity.y > 0);
+        leap.gameObject.SendMessage("move_stop");
+        Assert.Equal(0f, leap.GetComponent<Rigidbody2D>().velocity.x);
+
+        var jumper = Place(typeof(JumpingMonster), 8);
+        jumper.gameObject.SendMessage("atkfly");
+        Assert.Equal(-0.4f, jumper.GetComponent<Rigidbody2D>().velocity.x, 3);
+    }
+
+    [Fact]
+    public void M6_spawner()
+    {
+        QuietTown();
+        make_monster_ctrl spawner = null;
+        Host.Build(() =>
+        {
+            var kinds = new[] { Host.Prefab(Levels.Monster<JumpingMonster>("jumper", 0, 0)), Host.Prefab(Levels.Monster<LungeMeleeMonster>("lunger", 0, 0)) };
+            spawner = Levels.Obj("spawner").Add<make_monster_ctrl>(s =>
+            {
+                s.monster_list = kinds; s.root_time = 1;
+                s.make_point = new[] { Levels.Obj("far", 9, 0.3f).transform, Levels.Obj("near", 3, 0.3f).transform };
+                s.x_range = new[] { 0.5f, 0.5f }; s.make_type = new[] { "0\\n1", "1" }; s.max_m = new[] { 2, 1 };
+            });
+        });
+        Assert.Equal(1, make_monster_ctrl.now_m[0]);
+        Host.RunFrames(49);
+        Assert.Equal(1, make_monster_ctrl.now_m[0]);
+        Host.RunFrames(200);
+        var made = Host.FindAll("jumper").Concat(Host.FindAll("lunger")).ToArray();
+        Assert.Equal(2, made.Length);
+        Assert.Equal(new[] { 2, 0 }, make_monster_ctrl.now_m);
+        Assert.All(made, m => Assert.InRange(m.transform.position.x, 8.5f, 9.5f));
+        Assert.All(made, m => Assert.Equal(0, m.GetComponent<monster>().area));
+    }
 }
