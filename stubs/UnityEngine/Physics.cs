@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: 2D colliders, rigidbodies, the layer table, OverlapArea and contact messages.
-// No real solver: bodies fall, move by their velocity and land on top of static solid colliders.
+// No real solver: bodies fall, move by their velocity and land on top of static (or kinematic) solid colliders.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -88,7 +88,7 @@ namespace UnityEngine
         internal static void Step()
         {
             var colliders = Colliders();
-            var statics = colliders.Where(c => !c.isTrigger && c.attachedRigidbody == null).ToList();
+            var statics = colliders.Where(c => !c.isTrigger && (c.attachedRigidbody == null || c.attachedRigidbody.isKinematic)).ToList();
             var bodies = Engine.scene.Where(g => !g.destroyed && g.activeInHierarchy).Select(g => g.GetComponent<Rigidbody2D>()).Where(b => b != null).ToList();
             foreach (var body in bodies)
             {
@@ -103,6 +103,7 @@ namespace UnityEngine
                     own[i].Bounds(out var mn, out var mx);
                     foreach (var s in statics)
                     {
+                        if (s.attachedRigidbody == body) continue;
                         s.Bounds(out var smin, out var smax);
                         bool across = mn.x < smax.x - touch && smin.x < mx.x - touch;
                         if (across && mn.y < smax.y && before[i] >= smax.y - 0.01f && mx.y > smin.y)
