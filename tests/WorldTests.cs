@@ -196,4 +196,161 @@ public class WorldTests : GameTest
         Assert.False(turret.have_laser);
         Assert.Equal(turret.transform.eulerAngles.z, laser.ins_laser.transform.eulerAngles.z);
     }
+
+    [Fact]
+    public void W7_spawners()
+    {
+        QuietTown();
+        var turning = Make(() =>
+        {
+            var thing = Host.Prefab(Levels.Obj("thing"));
+            var point = Levels.Obj("point", 3, 2);
+            Levels.Obj("spawner").Add<ObjectSpawner>(o => { o.make_obj = thing; o.make_point = point.transform; });
+            var r = Levels.Obj("rotating", 5, 3);
+            var points = new[] { Levels.Obj("p0", 0.5f, 0, r).transform, Levels.Obj("p1", -0.5f, 0, r).transform };
+            return r.Add<RotatingSpawner>(s => { s.make_obj = Levels.MonsterShot<tama_ms02>(); s.make_point = points; s.speed = 2; s.delay_time = 1; s.between_delay = 0.1f; });
+        });
+        Host.RunFrames(49);
+        Assert.Empty(Host.FindAll("tama_ms02"));
+        Assert.Equal(2f * 50, turning.transform.eulerAngles.z, 2);
+        Host.RunFrames(1);
+        var shot = Host.FindAll("tama_ms02").Single();
+        Assert.Equal(turning.make_point[0].position, shot.transform.position);
+        var angle = shot.transform.eulerAngles.z * Mathf.Atan(1) / 45;
+        Assert.Equal(turning.transform.eulerAngles.z, shot.transform.eulerAngles.z, 2);
+        var from = shot.transform.position;
+        Host.RunFrames(5);
+        var step = (shot.transform.position - from) / 5;
+        Assert.Equal(0.1f * (float)System.Math.Cos(angle), step.x, 3);
+        Assert.Equal(0.1f * (float)System.Math.Sin(angle), step.y, 3);
+        Assert.Equal(2, Host.FindAll("tama_ms02").Length);
+        Host.RunFrames(94);
+        Assert.Empty(Host.FindAll("thing"));
+        Host.RunFrames(2);
+        Assert.Equal(new Vector3(3, 2, 0), Host.FindAll("thing").Single().transform.position);
+        Host.RunFrames(150);
+        Assert.Equal(2, Host.FindAll("thing").Length);
+    }
+
+    [Fact]
+    public void W8_traps()
+    {
+        QuietTown();
+        float x = P.position.x;
+        var hurt = Make(() => World.Platform("spikes", x, 0.2f).AddComponent<DamageTrap>());
+        hurt.GetComponent<BoxCollider2D>().isTrigger = true;
+        hurt.dmg = 10; hurt.debuff = 3;
+        Host.RunFrames(2);
+        Assert.InRange(HpMpController.nowhp, 89, 91);
+        Assert.InRange(btn_uictrl.debuff_ctrl[2], 9.9f, 10);
+        Object.Destroy(hurt.gameObject);
+        var spring = Make(() =>
+        {
+            var g = Levels.Obj("spring", x + 2, 0.2f);
+            g.Box(0.5f, 0.4f, true);
+            g.Add<Animator>();
+            return g.Add<SpringTrap>(t => t.high = 500);
+        });
+        Host.SetAxis("Horizontal", 1);
+        Host.RunFrames(100);
+        Assert.True(spring.GetComponent<Animator>().GetBool("go_a") && P.position.y > 1.5f);
+        Host.SetAxis("Horizontal", 0);
+
+        GameObject[] traps = null;
+        Make(() =>
+        {
+            traps = Enumerable.Range(0, 3).Select(i => Levels.Obj("trap" + i)).ToArray();
+            return Levels.Obj("trap_ctrl").Add<trap_ctrl>(t => { t.traplist = traps; t.delaytime = new[] { 1, 3, 5 }; });
+        });
+        Assert.Equal(new[] { true, false, false }, traps.Select(t => t.activeSelf));
+        Host.RunFrames(2);
+        Assert.Equal(new[] { true, true, false }, traps.Select(t => t.activeSelf));
+        Host.RunFrames(2);
+        Assert.True(traps.All(t => t.activeSelf));
+        var box = traps[0].Box(1, 1);
+        traps[1].Add<trap_exadd>(t => t.target = traps[0]);
+        traps[1].SendMessage("close_coll");
+        Assert.False(box.enabled);
+    }
+
+    [Fact]
+    public void W9_platforms()
+    {
+        QuietTown();
+        float x = P.position.x;
+        var crumble = Make(() =>
+        {
+            var g = Levels.Obj("collapse", x + 3, 1);
+            World.Platform("top", 0, 0).transform.SetParent(g.transform, false);
+            g.transform.Find("top").gameObject.Add<CollapsingPlatform>();
+            return g.Add<Animator>();
+        });
+        Put(x + 3, 2);
+        Host.RunFrames(30);
+        Assert.Equal(1.6f, P.position.y, 2);
+        Assert.True(crumble.GetBool("go_a"));
+        Host.RunFrames(100);
+        Assert.False(crumble.GetBool("go_a"));
+
+        GameObject Points(float y) => Make(() => { var g = World.Platform("route", x - 6, y); return g; });
+        var ride = Points(3);
+        var way = Points(6);
+        Host.Build(() =>
+        {
+            ride.Add<RidingPlatform>(r => { r.move_ground = ride; r.speed = 0.05f; r.point = new[] { Levels.Obj("a", x - 8, 3), Levels.Obj("b", x - 4, 3) }; });
+            way.Add<WaypointPlatform>(r => { r.move_ground = way; r.speed = 0.05f; r.point = new[] { Levels.Obj("c", x - 6, 8), Levels.Obj("d", x - 6, 6) }; });
+        });
+        Put(x - 6, 3.7f);
+        Host.RunFrames(10);
+        float px = P.position.x, rx = ride.transform.position.x;
+        Host.RunFrames(10);
+        Assert.Equal(ride.transform.position.x - rx, P.position.x - px, 3);
+        Assert.True(ride.transform.position.x < x - 6.5f);
+        float top = 0, low = 9;
+        for (int i = 0; i < 100; i++) { Host.RunFrames(1); top = System.Math.Max(top, way.transform.position.y); low = System.Math.Min(low, way.transform.position.y); }
+        Assert.True(ride.transform.position.x > x - 6 && top > 7.95f && low < 6.05f);
+
+        var falling = Make(() =>
+        {
+            Levels.Obj("itemground", x + 8, -1, layer: "itemground").Box(2, 0.5f, true);
+            var g = Levels.Obj("falling", x + 8, 2);
+            g.Add<Rigidbody2D>(r => r.isKinematic = true);
+            var c = g.Add<CircleCollider2D>(c => { c.radius = 0.3f; c.enabled = false; });
+            return g.Add<FallingPlatform>(f => { f.anim = g.Add<Animator>(); f.coll = c; f.speed = -0.02f; f.life_time = 5; });
+        });
+        Put(x + 8, 3);
+        Host.RunFrames(60);
+        Assert.True(falling.transform.position.y < 1 && falling.coll.enabled);
+        Assert.InRange(P.position.y - falling.transform.position.y, 0.75f, 0.95f);
+        Host.RunFrames(60);
+        Assert.True(falling.anim.GetBool("go_a"));
+        float y = falling.transform.position.y;
+        Host.RunFrames(10);
+        Assert.Equal(y, falling.transform.position.y);
+        Host.RunFrames(150);
+        Assert.True(falling == null);
+
+        Make(() => World.Platform("one_way", x, 2).AddComponent<GroundOpen>());
+        Put(x, 0.5f);
+        Press("Jump");
+        Host.RunFrames(100);
+        Assert.Equal(2.6f, P.position.y, 2);
+    }
+
+    [Fact]
+    public void W10_camera()
+    {
+        QuietTown();
+        var cam = Levels.cam.transform;
+        var follow = Levels.cam.GetComponent<camerafw>();
+        Assert.Equal((0f, 0.5f), (cam.position.x, cam.position.y));
+        Put(5, 0.5f);
+        Assert.Equal(5f, cam.position.x);
+        Assert.Equal((0.25f, -0.25f), (follow.bg[0].transform.position.x, follow.fg[0].transform.position.x));
+        Put(15, 5);
+        Assert.Equal((12f, 3f, -10f), (cam.position.x, cam.position.y, cam.position.z));
+        Assert.Equal(0.6f, follow.bg[0].transform.position.x, 4);
+        Put(-30, 0.5f);
+        Assert.Equal(-12f, cam.position.x);
+    }
 }
