@@ -12,7 +12,6 @@ public class BagTests : GameTest
     static string Count(int cell) => Cell(cell).GetComponentInChildren<Text>().text;
     static void Click(int cell) => Cell(cell).SendMessage("cellclick");
 
-    static void QuietTown() { Town(); Object.Destroy(Levels.monster); Host.RunFrames(50); }
     static GameObject Drop(int no) => Object.Instantiate(Item(no), Levels.player.transform.position, Quaternion.identity);
     static void Fill() { for (int i = 0; i < 35; i++) Bag[i] ??= Item(1); Host.RunFrames(1); }
 

@@ -49,6 +49,9 @@ public abstract class GameTest : IDisposable
         Host.RunFrames(frames);
     }
 
+    // The town without its monster, so that nothing but the test touches the player; the first attack cool-down (1 s) is over.
+    protected static void QuietTown() { Town(); UnityEngine.Object.Destroy(Levels.monster); Host.RunFrames(50); }
+
     protected static GameObject Build(Func<GameObject> make)
     {
         GameObject g = null;

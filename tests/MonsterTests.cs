@@ -7,7 +7,6 @@ public class MonsterTests : GameTest
 {
     static Transform P => Levels.player.transform;
 
-    static void QuietTown() { Town(); Object.Destroy(Levels.monster); Host.RunFrames(50); }
 
     static monster Place(Type kind, float x, bool faceLeft = true, float y = 0.3f, int hp = 30)
     {

@@ -9,8 +9,6 @@ public class PlayerTests : GameTest
     static PlayerCtrl Ctrl => Levels.player.GetComponent<PlayerCtrl>();
     static Rigidbody2D Body => Levels.player.GetComponent<Rigidbody2D>();
 
-    // The town without its monster, so that nothing but the test touches the player; the first attack cool-down (1 s) is over.
-    static void QuietTown() { Town(); Object.Destroy(Levels.monster); Host.RunFrames(50); }
 
     static float Walk(float axis, int frames = 10)
     {
@@ -220,7 +218,6 @@ public class PlayerStateTests : GameTest
 {
     static PlayerCtrl Ctrl => Levels.player.GetComponent<PlayerCtrl>();
 
-    static void QuietTown() { Town(); Object.Destroy(Levels.monster); Host.RunFrames(50); }
 
     static GameObject Fire(string shot, params object[] dir)
     {

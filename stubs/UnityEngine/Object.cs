@@ -35,17 +35,14 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         public Transform transform { get; private set; }
 
-        public GameObject() : this("New Game Object") { }
-        public GameObject(string name, params Type[] components)
+        public GameObject(string name)
         {
             this.name = name;
             transform = new Transform();
             Attach(transform);
             Engine.Register(this);
-            foreach (var t in components) AddComponent(t);
         }
 
-        public GameObject gameObject => this;
         public bool activeSelf => active;
         internal bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
         internal override bool Alive => !destroyed;

@@ -44,7 +44,6 @@ namespace UnityEngine
     public class Collision2D
     {
         public GameObject gameObject { get; internal set; }
-        public Collider2D collider { get; internal set; }
     }
 
     public static class LayerMask
@@ -143,8 +142,8 @@ namespace UnityEngine
             }
             else
             {
-                Deliver(p.a.gameObject, "OnCollision" + when + "2D", new Collision2D { gameObject = p.b.gameObject, collider = p.b });
-                Deliver(p.b.gameObject, "OnCollision" + when + "2D", new Collision2D { gameObject = p.a.gameObject, collider = p.a });
+                Deliver(p.a.gameObject, "OnCollision" + when + "2D", new Collision2D { gameObject = p.b.gameObject });
+                Deliver(p.b.gameObject, "OnCollision" + when + "2D", new Collision2D { gameObject = p.a.gameObject });
             }
         }
 

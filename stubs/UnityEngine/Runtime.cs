@@ -7,7 +7,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime => Engine.step;
-        public static float fixedDeltaTime => Engine.step;
         public static float time => (float)Engine.time;
     }
 

@@ -45,7 +45,7 @@ namespace UnityEngine
         public Quaternion rotation { get => Quaternion.Euler(0, 0, worldAngle); set => eulerAngles = value.eulerAngles; }
 
         public Transform parent { get => parentTransform; set => SetParent(value, true); }
-        public Transform root => parentTransform == null ? this : parentTransform.root;
+        internal Transform root => parentTransform == null ? this : parentTransform.root;
 
         public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
