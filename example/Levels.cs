@@ -1,5 +1,5 @@
-// The host's part: builds the title (level 0) and the town (level 1) in code, as the Unity scenes and prefabs would,
-// with every field set as the inspector would before Awake. Art and sounds are blank placeholders.
+// The host's part: builds the title (level 0), the town (level 1) and the boss stage (level 5) in code, as the Unity scenes
+// and prefabs would, with every field set as the inspector would before Awake. Art and sounds are blank placeholders.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -58,6 +58,7 @@ public static class Levels
         canvas.AddComponent<RectTransform>();
         LoadCtrl();
         var move = Obj("title_move", 0, 1);
+        foreach (var b in new[] { "stbtn1", "stbtn2", "stbtn3" }) Ui(b, canvas); // their clicks: SendMessage(b) to st_ctrl
         movie = Obj("op", 0, 0, canvas);
         movie.Add<RawImage>();
         title = Obj("st_ctrl");

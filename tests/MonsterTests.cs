@@ -161,6 +161,14 @@ public class MonsterTests : GameTest
             Assert.True(walker.transform.position.x < 18.5f);
             return;
         }
+        if (kind == typeof(ShooterMonster2))
+        {
+            var outside = Place(kind, P.position.x + 2.3f, y: 0.5f);
+            Host.RunFrames(20);
+            Assert.False(outside.GetComponent<Animator>().GetBool("msatk"));
+            Assert.True(outside.transform.position.x < P.position.x + 2.1f);
+            Object.Destroy(outside.gameObject);
+        }
         var near = Place(kind, P.position.x + 0.6f, false, fly ? 0.5f : 0.3f);
         var anim = near.GetComponent<Animator>();
         float x0 = near.transform.position.x;

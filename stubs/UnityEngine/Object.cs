@@ -23,7 +23,7 @@ namespace UnityEngine
         public static T Instantiate<T>(T original) where T : Object => (T)(Object)Engine.Copy((GameObject)(Object)original, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
             => (T)(Object)Engine.Copy((GameObject)(Object)original, t => { t.position = position; t.rotation = rotation; });
-        public static void Destroy(Object obj) => Engine.Destroy(obj as GameObject ?? (obj as Component)?.gameObject);
+        public static void Destroy(Object obj) => Engine.Destroy((GameObject)obj);
         public static void DontDestroyOnLoad(Object obj) => ((GameObject)obj).transform.root.gameObject.keep = true;
     }
 
