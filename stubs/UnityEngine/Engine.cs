@@ -69,7 +69,7 @@ namespace UnityEngine
                 if (now)
                 {
                     if (!b.awoken) Wake(b);
-                    else if (b.enabled) Call(b, "OnEnable");
+                    else if (b.enabled && b.gameObject.activeInHierarchy) Call(b, "OnEnable");
                 }
                 else coroutines.RemoveAll(c => c.owner == b);
             }
@@ -124,15 +124,11 @@ namespace UnityEngine
                 var one = hasValue ? Method(b.GetType(), name, 1) : null;
                 if (one != null)
                 {
+                    received = true;
                     var p = one.GetParameters()[0].ParameterType;
                     if (value == null ? p.IsValueType : !p.IsInstanceOfType(value))
-                    {
                         Debug.Log($"SendMessage {name}: {b.GetType().Name} takes {p.Name}, not {value?.GetType().Name ?? "null"}");
-                        received = true;
-                        continue;
-                    }
-                    received = true;
-                    Run(() => one.Invoke(b, new[] { value }), b, name);
+                    else Run(() => one.Invoke(b, new[] { value }), b, name);
                 }
                 else if (Method(b.GetType(), name, 0) != null) { received = true; Call(b, name); }
             }
