@@ -177,8 +177,7 @@ namespace UnityEngine
             place?.Invoke(copy.transform);
             foreach (var pair in map)
                 if (pair.Key is Component from && !(from is Transform)) CopyFields(from, (Component)pair.Value, map);
-            foreach (var b in Behaviours(copy)) { behaviours.Add(b); if (building) pendingAwake.Add(b); }
-            if (!building) foreach (var b in Behaviours(copy)) Wake(b);
+            foreach (var b in Behaviours(copy).ToList()) Added(b);
             return copy;
         }
 
