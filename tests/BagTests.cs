@@ -5,7 +5,6 @@ using Xunit;
 
 public class BagTests : GameTest
 {
-    static GameObject[] Bag => btn_uictrl.mybag;
     static GameObject Item(int no) => Levels.items[no];
     static GameObject Cell(int i) => Levels.cells[i];
     static Sprite Pic(int cell) => Cell(cell).GetComponent<Image>().sprite;

@@ -8,7 +8,6 @@ public class BossTests : GameTest
 {
     static boss_ctrl Boss => Levels.boss.GetComponent<boss_ctrl>();
     static Animator Anim => Levels.boss.GetComponent<Animator>();
-    static PlayerCtrl Ctrl => Levels.player.GetComponent<PlayerCtrl>();
 
     // The boss stage; from start point 2 the player is past the battle point at once.
     static void Stage(int start)

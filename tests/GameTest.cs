@@ -49,6 +49,13 @@ public abstract class GameTest : IDisposable
         Host.RunFrames(frames);
     }
 
+    protected static Transform P => Levels.player.transform;
+    protected static PlayerCtrl Ctrl => Levels.player.GetComponent<PlayerCtrl>();
+    protected static GameObject[] Bag => btn_uictrl.mybag;
+
+    // Puts an item (or nothing, for -1) into a bag cell and lets a frame pass for its effects.
+    protected static void Equip(int cell, int item) { btn_uictrl.mybag[cell] = item < 0 ? null : Levels.items[item]; Host.RunFrames(1); }
+
     // The town without its monster, so that nothing but the test touches the player; the first attack cool-down (1 s) is over.
     protected static void QuietTown() { Town(); UnityEngine.Object.Destroy(Levels.monster); Host.RunFrames(50); }
 

@@ -5,9 +5,6 @@ using Xunit;
 
 public class MonsterTests : GameTest
 {
-    static Transform P => Levels.player.transform;
-
-
     static monster Place(Type kind, float x, bool faceLeft = true, float y = 0.3f, int hp = 30)
     {
         var m = Build(() => Levels.Monster(kind, kind.Name, x, y, hp)).GetComponent<monster>();

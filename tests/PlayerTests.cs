@@ -5,10 +5,7 @@ using Xunit;
 
 public class PlayerTests : GameTest
 {
-    static Transform P => Levels.player.transform;
-    static PlayerCtrl Ctrl => Levels.player.GetComponent<PlayerCtrl>();
     static Rigidbody2D Body => Levels.player.GetComponent<Rigidbody2D>();
-
 
     static float Walk(float axis, int frames = 10)
     {
@@ -20,7 +17,6 @@ public class PlayerTests : GameTest
     }
 
     static void Debuff(int i, float time) { btn_uictrl.debuff_ctrl[i] = time; Host.RunFrames(1); }
-    static void Equip(int cell, int item) { btn_uictrl.mybag[cell] = item < 0 ? null : Levels.items[item]; Host.RunFrames(1); }
 
     [Fact]
     public void P1_start_point_and_walking()
@@ -216,9 +212,6 @@ public class PlayerTests : GameTest
 
 public class PlayerStateTests : GameTest
 {
-    static PlayerCtrl Ctrl => Levels.player.GetComponent<PlayerCtrl>();
-
-
     static GameObject Fire(string shot, params object[] dir)
     {
         var s = Object.Instantiate(Levels.shots[shot], new Vector3(0.5f, 0.3f, 0), Quaternion.identity);
@@ -338,8 +331,6 @@ public class PlayerStateTests : GameTest
         Levels.player.SendMessage("be_atk", new object[] { 10, 1 });
         Assert.Equal(10, HpMpController.nowhp);
     }
-
-    static void Equip(int cell, int item) { btn_uictrl.mybag[cell] = Levels.items[item]; Host.RunFrames(1); }
 
     static int Seed(bool revive)
     {

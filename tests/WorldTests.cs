@@ -4,9 +4,6 @@ using Xunit;
 
 public class WorldTests : GameTest
 {
-    static Transform P => Levels.player.transform;
-    static GameObject[] Bag => btn_uictrl.mybag;
-
     static T Make<T>(System.Func<T> make) { T t = default; Host.Build(() => t = make()); Host.RunFrames(1); return t; }
     static void Put(float x, float y) { P.position = new Vector3(x, y, 0); Host.RunFrames(2); }
 
