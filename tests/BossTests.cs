@@ -140,9 +140,10 @@ public class BossTests : GameTest
         boss_ctrl.now_hp = 2;
         Attack();
         Assert.Equal((0, 9), (boss_ctrl.now_hp, Anim.GetInteger("act")));
-        int texts = Host.FindAll("hit_text").Length;
+        Host.RunFrames(100);
+        Assert.Equal(9, Anim.GetInteger("act"));
         Attack();
-        Assert.Equal(texts, Host.FindAll("hit_text").Length);
+        Assert.Equal((9, 0), (Anim.GetInteger("act"), Host.FindAll("hit_effect").Length));
     }
 
     [Fact]

@@ -288,10 +288,9 @@ public class PlayerStateTests : GameTest
         Assert.True(Ctrl.hpwater_sound.isPlaying);
         Assert.Equal(("num2", "num5"), (LastNumber().lnum_ten.sprite.name, LastNumber().rnum_one.sprite.name));
         Assert.Equal(1f, LastNumber().rnum_one.color.g);
-        HpMpController.nowhp = 90;
         Press("usehppo");
         Assert.Equal(100, HpMpController.nowhp);
-        Assert.Equal(("num1", "num0"), (LastNumber().lnum_ten.sprite.name, LastNumber().rnum_one.sprite.name));
+        Assert.Equal(("num2", "num5"), (LastNumber().lnum_ten.sprite.name, LastNumber().rnum_one.sprite.name));
         Press("usehppo");
         Assert.Equal(0, btn_uictrl.nowhppo);
         Assert.False(LastNumber().lnum_ten.gameObject.activeSelf);

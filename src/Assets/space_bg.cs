@@ -36,7 +36,7 @@ public class space_bg : MonoBehaviour
             {
                 Instantiate(tempitem, stpo.transform.position, Quaternion.identity);
             }
-            bagui.SendMessage("showmyitem");
+            bagui.SendMessage("put_back");
         }
 
     }

@@ -312,7 +312,7 @@ public class PlayerCtrl : MonoBehaviour {
                 HpMpController.nowhp += Mathf.RoundToInt((HpMpController.maxhp / 4f));
                 if(HpMpController.nowhp >= HpMpController.maxhp)
                 {
-                    if(HpMpController.nowhp == HpMpController.maxhp)
+                    if(HpMpController.nowhp - show == HpMpController.maxhp)
                     {
                         show = 0;
                     }

@@ -92,6 +92,7 @@ public class boss_ctrl : MonoBehaviour {
                         yield return null;
                     }
                     yield return new WaitForSeconds(0.1f);
+                    if (state != 2) continue;
                     int do_act = random_act();
                     switch (do_act)
                     {
