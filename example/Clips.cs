@@ -1,4 +1,4 @@
-// The host's part for what Unity's animation clips would do: the attack clip of the weapon in hand.
+// The host's part for what Unity's animation clips would do: the attack clip of the weapon in hand, a monster's die clip.
 using System.Linq;
 using UnityEngine;
 
@@ -20,6 +20,18 @@ public static class Clips
         Host.RunFrames(frames);
         if (blade != null) blade.enabled = false;
         anim.Play("idle");
+        return true;
+    }
+
+    // After a monster's `msdie`: plays its die clip for its frames; the clip's last frame sends `ms_delete`.
+    public static bool MonsterDie(GameObject m, int frames = 30)
+    {
+        var anim = m.GetComponent<Animator>();
+        if (!anim.GetBool("msdie")) return false;
+        anim.Play("msdie");
+        Host.RunFrames(frames);
+        m.SendMessage("ms_delete");
+        Host.RunFrames(1);
         return true;
     }
 }

@@ -9,7 +9,9 @@ using UnityEngine.UI;
 public static class Levels
 {
     // The objects of the level last built, for the play and the tests.
-    public static GameObject loadCtrl, title, movie, player, uictrl, bag, sys, ms, shop, monster, chest, cam, canvas, hud, itemword;
+    public static GameObject loadCtrl, title, movie, player, uictrl, bag, sys, ms, shop, chest, cam, canvas, hud, itemword;
+    // The town's monster, made by the town's spawner (copies keep their prefab's name).
+    public static GameObject monster => GameObject.Find("ms00");
     public static GameObject[] items, weapons, cells;
     public static GameObject hittext, effect;
     public static Dictionary<string, GameObject> shots = new Dictionary<string, GameObject>();
@@ -159,7 +161,12 @@ public static class Levels
     public static void Town()
     {
         Stage();
-        monster = Monster<WalkingMonster>("ms00", 4, 0.5f);
+        var kinds = new[] { Host.Prefab(Monster<WalkingMonster>("ms00", 0, 0)) };
+        Obj("make_monster_ctrl").Add<make_monster_ctrl>(m =>
+        {
+            m.monster_list = kinds; m.make_point = new[] { Obj("make_point0", 10, 0.5f).transform };
+            m.x_range = new[] { 0.5f }; m.make_type = new[] { "0" }; m.max_m = new[] { 1 };
+        });
         chest = Chest(0, 27, -3);
 
         var keep = Obj("all_scene");

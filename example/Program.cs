@@ -51,7 +51,11 @@ public static class Program
             Host.RunFrames(12);
             if (ms.Hp != before) Say($"hit: monster HP {before} -> {ms.Hp}, player MP {HpMpController.nowmp}, player HP {HpMpController.nowhp}");
         }
-        Host.RunFrames(100);
+        var body = Levels.monster;
+        int area = ms.area, count = make_monster_ctrl.now_m[area];
+        Clips.MonsterDie(body);
+        Say($"die clip ended: monster gone={Levels.monster == null}, spawner's count for area {area}: {count} -> {make_monster_ctrl.now_m[area]}");
+        Host.RunFrames(70);
         var drops = ms.drop_item.Select(p => GameObject.Find(p.name)).Where(g => g != null).ToList();
         Say($"monster down: HP {ms.Hp}, items on the ground: {string.Join(", ", drops.Select(d => d.name))}");
 

@@ -35,7 +35,6 @@ public abstract class GameTest : IDisposable
         time_counter.time = 0;
         all_scene_obj.ismake = false;
         boss_ctrl.now_hp = 500;
-        make_monster_ctrl.now_m = new int[4];
     }
 
     // Fails a test on any exception a script threw during its frames.

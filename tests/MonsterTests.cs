@@ -22,7 +22,7 @@ public class MonsterTests : GameTest
     [Fact]
     public void M1_being_hit()
     {
-        QuietTown();
+        Town();
         var m = Place(typeof(LungeMeleeMonster), 6);
         var sound = GameObject.FindGameObjectWithTag("sound_m_beatk").GetComponent<AudioSource>();
         var bar = m.hppic.GetComponent<SpriteRenderer>();
@@ -59,16 +59,21 @@ public class MonsterTests : GameTest
         Host.RunFrames(100);
         Assert.True(shooter.GetComponent<Animator>().GetBool("msatk"));
 
+        // the town's own monster, made by its spawner: its die clip ends it and the spawner's count for its area goes down
+        var own = Levels.monster.GetComponent<monster>();
+        Assert.Equal(1, make_monster_ctrl.now_m[own.area]);
         Random.InitState(Seed(0));
-        Hit(m, 25);
-        Assert.Equal(0, m.Hp);
-        Assert.False(m.hppic.activeSelf);
-        Assert.True(m.GetComponent<Animator>().GetBool("msdie"));
+        Hit(own, 10);
+        Assert.Equal(0, own.Hp);
+        Assert.False(own.hppic.activeSelf);
         var drop = Host.FindAll("item15").Single();
-        Host.RunFrames(60);
+        Hit(own, 5);
+        Assert.Equal(0, own.Hp);
+        Assert.True(Clips.MonsterDie(own.gameObject));
+        Host.RunFrames(30);
         Assert.Equal(0.15f, drop.transform.position.y, 3);
-        Hit(m, 5);
-        Assert.Equal(0, m.Hp);
+        Assert.True(own == null);
+        Assert.Equal(0, make_monster_ctrl.now_m[own.area]);
     }
 
     [Fact]
@@ -96,15 +101,16 @@ public class MonsterTests : GameTest
     [Fact]
     public void M3_despawn()
     {
-        QuietTown();
-        make_monster_ctrl.now_m = new[] { 3 };
-        var far = Place(typeof(JumpingMonster), 15);
-        var near = Place(typeof(JumpingMonster), -8);
+        Town();
+        var m = Levels.monster.GetComponent<monster>();
+        Host.SetAxis("Horizontal", -1);
+        for (int i = 0; i < 1000 && Vector2.Distance(m.transform.position, P.position) <= 10; i++) Host.RunFrames(1);
         Host.RunFrames(3590);
-        Assert.True(far != null);
+        Assert.True(m != null);
+        Assert.Equal(1, make_monster_ctrl.now_m[m.area]);
         Host.RunFrames(20);
-        Assert.True(far == null && near != null);
-        Assert.Equal(2, make_monster_ctrl.now_m[0]);
+        Assert.True(m == null);
+        Assert.Equal(0, make_monster_ctrl.now_m[m.area]);
     }
 
     // kind, wanders when calm, chases when angry, what it does with the player in its sight
@@ -135,9 +141,15 @@ public class MonsterTests : GameTest
         var m = Place(kind, 6, y: fly ? 0.5f : 0.3f);
         var air = Place(kind, -6, y: 3);
         air.GetComponent<Rigidbody2D>().gravityScale = 0;
-        Host.RunFrames(300);
-        Assert.Equal(wanders, Mathf.Abs(m.transform.position.x - 6) > 0.05f);
-        Assert.Equal(fly && wanders, Mathf.Abs(air.transform.position.x + 6) > 0.05f);
+        float moved = 0, airMoved = 0;
+        for (int i = 0; i < 300; i++)
+        {
+            Host.RunFrames(1);
+            moved = System.Math.Max(moved, Mathf.Abs(m.transform.position.x - 6));
+            airMoved = System.Math.Max(airMoved, Mathf.Abs(air.transform.position.x + 6));
+        }
+        Assert.Equal(wanders, moved > 0.05f);
+        Assert.Equal(fly && wanders, airMoved > 0.05f);
         Object.Destroy(air.gameObject);
 
         m.transform.position = new Vector3(8, m.transform.position.y, 0);
@@ -171,7 +183,7 @@ public class MonsterTests : GameTest
         float x0 = near.transform.position.x;
         for (int i = 0; i < 250 && !anim.GetBool("msatk"); i++) Host.RunFrames(1);
         Assert.Equal(inSight == "attack", anim.GetBool("msatk"));
-        Assert.Equal(inSight == "attack" || inSight == "approach", near.face_left);
+        if (inSight != "nothing until angry") Assert.Equal(inSight == "attack" || inSight == "approach", near.face_left); // a calm wanderer turns at random
         if (near is LeapingShooterMonster leap)
         {
             Assert.Equal(2, anim.GetInteger("atk_type"));

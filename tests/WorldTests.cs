@@ -152,10 +152,10 @@ public class WorldTests : GameTest
         Assert.Equal(1, spawner.now_wall);
         Assert.True(Host.FindAll("ball_wall").Single() != null);
 
-        Object.Instantiate(spawner.vis_wall, P.position + new Vector3(0.4f, 0.5f, 0), Quaternion.identity);
-        float px = P.position.x;
-        Host.RunFrames(10);
-        Assert.True(P.position.x < px - 0.1f);
+        float wx = Host.FindAll("ball_wall").Single().transform.position.x;
+        Host.SetAxis("Horizontal", 1);
+        Host.RunFrames(200);
+        Assert.True(P.position.x < wx - 0.285f);
     }
 
     [Fact]
