@@ -137,7 +137,7 @@ public static class Levels
         Obj("sound_m_beatk", tag: "sound_m_beatk").Add<AudioSource>();
 
         // ground: the player stands on "ground", monsters on "msground"; walls at both ends
-        var floor = Obj("floor", 0, -0.5f, layer: "ground");
+        var floor = Obj("floor", 0, -0.5f, tag: "mainfloor", layer: "ground");
         floor.Box(40, 1);
         var msfloor = Obj("msfloor", 0, -0.5f, tag: "msground", layer: "msground");
         msfloor.Box(40, 1);
@@ -219,11 +219,12 @@ public static class Levels
         });
     }
 
-    // A boss skill prefab: a trigger on a Rigidbody2D (the bouncing ball sk7 falls, the others are kinematic).
+    // A boss skill prefab: a trigger on a Rigidbody2D (kinematic), but for the ball sk7: a solid bouncy collider that falls.
     static GameObject Skill(Type kind)
     {
         var s = Obj(kind.Name);
-        s.Box(0.5f, 0.5f, true);
+        var box = s.Box(0.5f, 0.5f, kind != typeof(boss_sk7));
+        if (kind == typeof(boss_sk7)) box.sharedMaterial = new PhysicsMaterial2D { name = "bouncy", bounciness = 1 };
         s.Add<Animator>();
         s.Add<Rigidbody2D>(r => r.isKinematic = kind != typeof(boss_sk7));
         var c = (MonoBehaviour)s.AddComponent(kind);

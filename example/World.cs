@@ -108,7 +108,8 @@ public static class World
     public static LaserTurret Turret(LaserLauncher mng, float x, float y)
     {
         var g = Trigger("turret", x, y);
-        var t = g.Add<LaserTurret>(t => { t.laser_mng = mng; t.rotate_min = 0; t.rotate_max = 90; t.rotate_range = 45; t.rotate_wait = 0.5f; t.shoot_point = g.transform; t.particle = Child(g, "loaded"); });
+        var tip = Obj("shoot_point", 0, 1, g).transform; // at the turret's tip, outside its own trigger, turning with it
+        var t = g.Add<LaserTurret>(t => { t.laser_mng = mng; t.rotate_min = 0; t.rotate_max = 90; t.rotate_range = 45; t.rotate_wait = 0.5f; t.shoot_point = tip; t.particle = Child(g, "loaded"); });
         mng.laser_box = mng.laser_box.Append(t).ToArray();
         return t;
     }

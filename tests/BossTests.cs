@@ -107,18 +107,26 @@ public class BossTests : GameTest
         Host.RunFrames(1);
         Assert.Equal(GameObject.FindGameObjectWithTag("sp8").transform.position, Host.FindAll("boss_sk8")[0].transform.position);
 
+        // the ball bounces on the stage's floor through sp_tamawall: a push each pass (the first as it leaves the low boss),
+        // and it goes at the pass after max_jump (5)
         Levels.boss.SendMessage("skill_mahoboru");
         var ball = Host.FindAll("boss_sk7")[0];
         var body = ball.GetComponent<Rigidbody2D>();
         Assert.Equal(7f, body.velocity.y, 3);
-        float vx = body.velocity.x;
-        Host.RunFrames(100);
-        Assert.NotEqual(vx, body.velocity.x);
-        Assert.True(ball != null);
-        ball.GetComponent<boss_sk7>().max_jump = 0;
-        ball.transform.position = new Vector3(0, 3, 0);
-        Host.RunFrames(60);
+        int pushes = 0, bounces = 0;
+        float low = 9;
+        for (int i = 0; i < 1000 && ball != null; i++)
+        {
+            var v = body.velocity;
+            Host.RunFrames(1);
+            if (ball == null) break;
+            if (body.velocity.x != v.x) pushes++;
+            if (v.y < 0 && body.velocity.y > 0) bounces++;
+            low = System.Math.Min(low, ball.transform.position.y);
+        }
         Assert.True(ball == null);
+        Assert.Equal((5, 4), (pushes, bounces));
+        Assert.Equal(0.25f, low, 2);
     }
 
     [Fact]

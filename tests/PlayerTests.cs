@@ -244,6 +244,12 @@ public class PlayerStateTests : GameTest
         Host.RunFrames(200);
         Assert.True(back == null);
 
+        var thrown = Fire("tama_wp04", -1);
+        var last = thrown.transform.position;
+        for (int i = 0; i < 100 && thrown != null; i++) { last = thrown.transform.position; Host.RunFrames(1); }
+        Assert.True(thrown == null);
+        Assert.InRange(last.y, 0f, 0.2f);
+
         var boom = Fire("tama_wp05", 1);
         Host.RunFrames(30);
         Assert.True(boom.GetComponent<Animator>().GetBool("boom"));

@@ -188,9 +188,16 @@ public class WorldTests : GameTest
         var shot = Object.Instantiate(laser.vis_laser, turret.transform.position, Quaternion.identity);
         Host.RunFrames(3);
         Assert.True(shot == null && turret.have_laser && turret.particle.activeSelf);
+        for (int i = 0; i < 100 && Mathf.RoundToInt(turret.transform.eulerAngles.z) != 90; i++) Host.RunFrames(1);
         Press("open");
-        Assert.False(turret.have_laser);
-        Assert.Equal(turret.transform.eulerAngles.z, laser.ins_laser.transform.eulerAngles.z);
+        var fired = laser.ins_laser;
+        Assert.Equal(90f, fired.transform.eulerAngles.z, 2);
+        Host.RunFrames(10);
+        Assert.False(turret.have_laser || turret.particle.activeSelf);
+        Assert.True(fired.transform.position.x < x - 4);
+        Assert.Equal(3f, fired.transform.position.y, 2);
+        for (int i = 0; i < 300 && fired != null; i++) Host.RunFrames(1);
+        Assert.True(fired == null);
     }
 
     [Fact]

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: 2D colliders, rigidbodies, the layer table, OverlapArea and contact messages.
-// No real solver: bodies fall, move by their velocity and land on top of static (or kinematic) solid colliders.
+// No real solver: bodies fall, move by their velocity and land on top of static (or kinematic) solid colliders,
+// or bounce off them with a bouncy material.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,6 +11,7 @@ namespace UnityEngine
     {
         public bool isTrigger;
         public Vector2 offset;
+        public PhysicsMaterial2D sharedMaterial;
         internal virtual Vector2 half => Vector2.zero;
         public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
         internal void Bounds(out Vector2 min, out Vector2 max)
@@ -31,6 +33,11 @@ namespace UnityEngine
     {
         public float radius = 0.5f;
         internal override Vector2 half => new Vector2(radius, radius);
+    }
+
+    public class PhysicsMaterial2D : Object
+    {
+        public float bounciness;
     }
 
     public class Rigidbody2D : Component
@@ -108,7 +115,9 @@ namespace UnityEngine
                         if (across && mn.y < smax.y && before[i] >= smax.y - 0.01f && mx.y > smin.y)
                         {
                             body.transform.position += new Vector3(0, smax.y - mn.y, 0);
-                            body.velocity = Vector2.zero;
+                            // lands, or with a bouncy material keeps its x speed and leaves with its y speed times the bounciness
+                            float bounce = Math.Max(own[i].sharedMaterial?.bounciness ?? 0, s.sharedMaterial?.bounciness ?? 0);
+                            body.velocity = bounce > 0 ? new Vector2(body.velocity.x, -body.velocity.y * bounce) : Vector2.zero;
                             mn.y = smax.y;
                         }
                     }
