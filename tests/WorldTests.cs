@@ -262,12 +262,12 @@ public class WorldTests : GameTest
         GameObject[] traps = null;
         Make(() =>
         {
-            traps = Enumerable.Range(0, 3).Select(i => Levels.Obj("trap" + i)).ToArray();
-            return Levels.Obj("trap_ctrl").Add<trap_ctrl>(t => { t.traplist = traps; t.delaytime = new[] { 1, 3, 5 }; });
+            traps = Enumerable.Range(0, 4).Select(i => Levels.Obj("trap" + i)).ToArray();
+            return Levels.Obj("trap_ctrl").Add<trap_ctrl>(t => { t.traplist = traps; t.delaytime = new[] { 1, 3, 5, 0 }; });
         });
-        Assert.Equal(new[] { true, false, false }, traps.Select(t => t.activeSelf));
+        Assert.Equal(new[] { true, false, false, true }, traps.Select(t => t.activeSelf));
         Host.RunFrames(2);
-        Assert.Equal(new[] { true, true, false }, traps.Select(t => t.activeSelf));
+        Assert.Equal(new[] { true, true, false, true }, traps.Select(t => t.activeSelf));
         Host.RunFrames(2);
         Assert.True(traps.All(t => t.activeSelf));
         var box = traps[0].Box(1, 1);

@@ -18,11 +18,11 @@ public class trap_ctrl : MonoBehaviour {
 	IEnumerator delay_open(){
 		int time = 0;
 		while(time<=max_delay){
-			time ++;
 			for(int i=0;i<traplist.Length;i++){
 				if(time == delaytime[i])
 					traplist[i].SetActive(true);
 			}
+			time ++;
 			yield return null;
 		}
 	}
