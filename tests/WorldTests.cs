@@ -122,6 +122,9 @@ public class WorldTests : GameTest
         Host.RunFrames(20);
         Assert.False(timed.door_anim.GetBool("onoff"));
         Assert.Equal("off", timed.GetComponent<SpriteRenderer>().sprite.name);
+        Put(x - 6, 0.5f);
+        Press("open");
+        Assert.False(timed.door_anim.GetBool("onoff"));
     }
 
     [Fact]

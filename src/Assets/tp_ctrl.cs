@@ -11,6 +11,7 @@ public class tp_ctrl : MonoBehaviour {
 	public GameObject bagui;
 	public int go_start_point;
 	private bool tping;
+	private bool player_in = false;
 	public GameObject on_particle;
 	public GameObject off_particle;
 	public GameObject exlight;
@@ -38,9 +39,9 @@ public class tp_ctrl : MonoBehaviour {
 	}
 
 
-	void OnTriggerStay2D(Collider2D who)
+	void Update()
 	{
-		if (who.tag == "body" && Input.GetButtonDown("open") && !tping) {
+		if (player_in && Input.GetButtonDown("open") && !tping) {
 			if (btn_uictrl.tp_unclock [num]) {
 				in_sound.Play ();
 				PlayerCtrl.start_point = go_start_point;
@@ -52,6 +53,18 @@ public class tp_ctrl : MonoBehaviour {
 					check_unclock();
 				}
 			}
+		}
+	}
+	void OnTriggerEnter2D(Collider2D who)
+	{
+		if (who.tag == "body") {
+			player_in = true;
+		}
+	}
+	void OnTriggerExit2D(Collider2D who)
+	{
+		if (who.tag == "body") {
+			player_in = false;
 		}
 	}
 

@@ -13,6 +13,7 @@ public class chest : MonoBehaviour {
 	public AudioSource open_sound;
 
 	private float fly_distance = 0.7f;
+	private bool player_in = false;
 
 	void Awake(){
 		if (btn_uictrl.chest_get [num]) {
@@ -22,13 +23,23 @@ public class chest : MonoBehaviour {
 		}
 	}
 
-	void OnTriggerStay2D(Collider2D who){
-		if (who.tag == "body" && Input.GetButtonDown ("open") && !btn_uictrl.chest_get[num]) {
+	void Update(){
+		if (player_in && Input.GetButtonDown ("open") && !btn_uictrl.chest_get[num]) {
 			btn_uictrl.chest_get[num] = true;
 			open_sound.Play ();
 			GetComponent<SpriteRenderer>().sprite = on_pic;
 
 			StartCoroutine(get_anim());
+		}
+	}
+	void OnTriggerEnter2D(Collider2D who){
+		if(who.tag=="body"){
+			player_in = true;
+		}
+	}
+	void OnTriggerExit2D(Collider2D who){
+		if(who.tag=="body"){
+			player_in = false;
 		}
 	}
 

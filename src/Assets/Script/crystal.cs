@@ -11,6 +11,7 @@ public class crystal : MonoBehaviour {
 	public GameObject off_particle;
 	public GameObject exlight;
 	public AudioSource open_sound;
+	private bool player_in = false;
 
 	void Awake(){
 		if (btn_uictrl.stage_clear[num]) {
@@ -21,9 +22,19 @@ public class crystal : MonoBehaviour {
 		change_particle ();
 	}
 
-	void OnTriggerStay2D(Collider2D who){
-		if (who.tag == "body" && Input.GetButtonDown ("open") && !btn_uictrl.stage_clear[num]) {
+	void Update(){
+		if (player_in && Input.GetButtonDown ("open") && !btn_uictrl.stage_clear[num]) {
 			check_unclock ();
+		}
+	}
+	void OnTriggerEnter2D(Collider2D who){
+		if(who.tag=="body"){
+			player_in = true;
+		}
+	}
+	void OnTriggerExit2D(Collider2D who){
+		if(who.tag=="body"){
+			player_in = false;
 		}
 	}
 

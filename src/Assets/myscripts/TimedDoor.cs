@@ -8,15 +8,26 @@ public class TimedDoor : MonoBehaviour {
 	public int time = 1;
 
 	private bool opened=false;
+	private bool player_in = false;
 
-	void OnTriggerStay2D(Collider2D who){
-		if(who.tag=="body"&&Input.GetButtonDown("open")){
+	void Update(){
+		if(player_in&&Input.GetButtonDown("open")){
 			if(!opened){
 				opened=true;
 				StartCoroutine(opendoor());
 			}
 		}
 	
+	}
+	void OnTriggerEnter2D(Collider2D who){
+		if(who.tag=="body"){
+			player_in = true;
+		}
+	}
+	void OnTriggerExit2D(Collider2D who){
+		if(who.tag=="body"){
+			player_in = false;
+		}
 	}
 	IEnumerator opendoor(){
 		GetComponent<SpriteRenderer>().sprite=on_pic;
