@@ -61,6 +61,7 @@ public static class Program
 
         foreach (var d in drops)
         {
+            if (!d) continue;
             float dx = d.transform.position.x - player.transform.position.x;
             Host.SetAxis("Horizontal", Math.Sign(dx));
             RunUntil(() => !d || Math.Abs(d.transform.position.x - player.transform.position.x) < 0.1f, 300);

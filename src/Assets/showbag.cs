@@ -76,8 +76,8 @@ public class showbag : MonoBehaviour
         //equip weapon do not move out
         bool fi = nowtakecell >= 35 && nowtakecell <= 38 && btn_uictrl.mybag[celnum] != null && btn_uictrl.mybag[celnum].tag != "equip";
         bool se = nowtakecell >= 39 && nowtakecell <= 42 && btn_uictrl.mybag[celnum] != null && btn_uictrl.mybag[celnum].tag != "weapon";
-        bool th = celnum >= 35 && celnum <= 38 && btn_uictrl.mybag[nowtakecell].tag != "equip";
-        bool fo = celnum >= 39 && celnum <= 42 && btn_uictrl.mybag[nowtakecell].tag != "weapon";
+        bool th = celnum >= 35 && celnum <= 38 && (btn_uictrl.mybag[nowtakecell] == null || btn_uictrl.mybag[nowtakecell].tag != "equip");
+        bool fo = celnum >= 39 && celnum <= 42 && (btn_uictrl.mybag[nowtakecell] == null || btn_uictrl.mybag[nowtakecell].tag != "weapon");
         if (fi || se || th || fo)
         {
             return;

@@ -58,7 +58,7 @@ public class boss_stage_ctrl : MonoBehaviour {
         clear_bg.GetComponent<Image>().raycastTarget = true;
         tip.SetActive(true);
         read = 0;
-        clear_text.text = all_ctext[read] + "\n總花費時間是:" + time_counter.time_change() + "\n" + time_judge();
+        clear_text.text = all_ctext[read].Replace(@"\n", "\n") + "\n總花費時間是:" + time_counter.time_change() + "\n" + time_judge();
         while (read < all_ctext.Length)
         {
             yield return null;
