@@ -380,13 +380,13 @@ public static class Levels
         shop.Add<icon>(i => { i.ms_ui = ms; i.bagui = bag; i.cel44 = cells[43]; });
 
         var debuffIcons = Enumerable.Range(0, 10).Select(i => { var d = Ui("debuff_pic" + i, hud); Ui("time", d, ""); return d.Inactive(); }).ToArray();
-        var poison = Ui("poison", hud, active: false);
+        var darkness = Ui("darkness", hud, active: false);
         uictrl.Add<btn_uictrl>(u =>
         {
             u.systemUI = sys; u.bagUI = bag; u.msui = ms; u.qtext = qtext; u.player = player; u.itemlist = items; u.itemword = itemword;
             u.debuff_pic = debuffIcons; u.debuff_image = Enumerable.Range(0, 10).Select(i => Art("debuff" + i)).ToArray();
             u.debuff_anim = Enumerable.Range(0, 10).Select(i => Obj("debuff_anim" + i, 0, 0.8f, player).Inactive()).ToArray();
-            u.poisonIcon = poison; u.ui_sound = uictrl.Sound("ui");
+            u.darkness = darkness; u.ui_sound = uictrl.Sound("ui");
         });
     }
 

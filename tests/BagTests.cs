@@ -143,9 +143,9 @@ public class BagTests : GameTest
             Host.RunFrames(2);
             Assert.True(btn_uictrl.equipbuff[e - 1]);
             Assert.Equal(e == 1 ? 1.2f : 1f, btn_uictrl.attackMultiplier);
-            Assert.Equal(e == 4 ? 0.01f : 0f, btn_uictrl.critChance);
+            Assert.Equal(e == 4 ? 0.01f : 0f, btn_uictrl.speedBonus);
             Assert.Equal(e == 6 ? 120 : 100, HpMpController.maxmp);
-            Assert.Equal(e == 9 ? 1.25f : 1f, btn_uictrl.defenseMultiplier);
+            Assert.Equal(e == 9 ? 1.25f : 1f, btn_uictrl.jumpMultiplier);
             Assert.Equal(1, btn_uictrl.equipbuff.Count(b => b));
             Bag[35 + e % 4] = null;
         }
@@ -163,13 +163,13 @@ public class BagTests : GameTest
         0 => HpMpController.nowhp < 100,
         1 => HpMpController.nowmp == 0,
         2 => HpMpController.nowhp < 100,
-        3 => btn_uictrl.curseActive,
-        4 => btn_uictrl.weakenActive,
+        3 => btn_uictrl.fractureActive,
+        4 => btn_uictrl.paralysisActive,
         5 => btn_uictrl.fearActive,
-        6 => Levels.uictrl.GetComponent<btn_uictrl>().poisonIcon.activeSelf,
+        6 => Levels.uictrl.GetComponent<btn_uictrl>().darkness.activeSelf,
         7 => btn_uictrl.moveDirection == -1,
         8 => btn_uictrl.slowFactor == 0.7f,
-        _ => btn_uictrl.confusionActive,
+        _ => btn_uictrl.curseActive,
     };
 
     [Fact]

@@ -174,11 +174,11 @@ public class PlayerCtrl : MonoBehaviour {
     private void wasd()
     {
         //走路速度 = 基本走速 + 額外走速(裝備加成) * debuff造成的衰退倍率
-        w_speed = (0.03f + ((float)btn_uictrl.critChance)) * btn_uictrl.slowFactor;
+        w_speed = (0.03f + ((float)btn_uictrl.speedBonus)) * btn_uictrl.slowFactor;
         wanim.SetFloat("runspeed", w_speed + 0.5f);
         ad = Input.GetAxis("Horizontal");
         //west_debuff
-        if (!btn_uictrl.confusionActive)
+        if (!btn_uictrl.curseActive)
         {
             deb9r = Random.Range(0, 2);
         }
@@ -232,18 +232,18 @@ public class PlayerCtrl : MonoBehaviour {
         }
         
         //space鍵 & 地板 & 沒攻擊沒受創狀態 & 不處於寸步難行的Debuff中
-        if (Input.GetButtonDown("Jump") && can_jump && !atking && !dmgflying && !btn_uictrl.curseActive){
+        if (Input.GetButtonDown("Jump") && can_jump && !atking && !dmgflying && !btn_uictrl.fractureActive){
             //the two_jump
             if(!grounded && two_jump) { two_jump = false; }
 
             my_rigid.velocity = new Vector2(0, 0);
-            my_rigid.AddForce(new Vector2(0, jumphigh * btn_uictrl.defenseMultiplier));
+            my_rigid.AddForce(new Vector2(0, jumphigh * btn_uictrl.jumpMultiplier));
         }
     }
     //攻擊
     private void atk(){
         //右鍵 & 攻擊推cd  E/F12裝備 & 背包介面未開啟
-        if (Input.GetButtonDown("atk") && acd <= 0.0f && !btn_uictrl.weakenActive && !bagui.activeSelf && !sysui.activeSelf && !msui.activeSelf){
+        if (Input.GetButtonDown("atk") && acd <= 0.0f && !btn_uictrl.paralysisActive && !bagui.activeSelf && !sysui.activeSelf && !msui.activeSelf){
                 if (grounded) {
                     wanim.SetTrigger("p_atk");
                 } else {

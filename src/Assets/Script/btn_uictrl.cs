@@ -28,21 +28,21 @@ public class btn_uictrl : MonoBehaviour {
 	public GameObject[] debuff_anim;
 	private int deb0;
 
-	public static bool curseActive = false;
-	public static bool weakenActive = false;
+	public static bool fractureActive = false;
+	public static bool paralysisActive = false;
 	public static bool fearActive = false;
 	private float deb2;
 	private int deb2_1;
-	public GameObject poisonIcon;
+	public GameObject darkness;
 	public static float moveDirection = 1f ;
 	public static float slowFactor = 1f ;
-	public static bool confusionActive = false;
+	public static bool curseActive = false;
 
 	public static float attackMultiplier = 1f;
 	public static bool hasSpecialEquip = false;
-	public static float critChance = 0f;
+	public static float speedBonus = 0f;
 	public static int bonusMaxMp = 0;
-	public static float defenseMultiplier = 1f;
+	public static float jumpMultiplier = 1f;
 	//--------------------
 	public AudioSource ui_sound;
 
@@ -261,16 +261,16 @@ public class btn_uictrl : MonoBehaviour {
 		}
 
 		if (debuff_ctrl [3] > 0 && !equipbuff [4]) {
-			curseActive = true;
+			fractureActive = true;
 		}else{
-			curseActive = false;
+			fractureActive = false;
 			debuff_ctrl [3] = 0;
 		}
 
 		if (debuff_ctrl [4] > 0 && !equipbuff [12]) {
-			weakenActive = true;
+			paralysisActive = true;
 		}else{
-			weakenActive = false;
+			paralysisActive = false;
 			debuff_ctrl [4] = 0;
 		}
 
@@ -281,9 +281,9 @@ public class btn_uictrl : MonoBehaviour {
 		}
 
 		if (debuff_ctrl [6] > 0 && !equipbuff [11]) {
-			poisonIcon.SetActive(true);
+			darkness.SetActive(true);
 		}else{
-			poisonIcon.SetActive(false);
+			darkness.SetActive(false);
 			debuff_ctrl [6] = 0;
 		}
 
@@ -301,9 +301,9 @@ public class btn_uictrl : MonoBehaviour {
 		}
 
 		if(debuff_ctrl [9] > 0 && !equipbuff [1]){
-			confusionActive = true;
+			curseActive = true;
 		}else{
-			confusionActive = false;
+			curseActive = false;
 			debuff_ctrl [9] = 0;
 		}
 
@@ -420,9 +420,9 @@ public class btn_uictrl : MonoBehaviour {
 		}
 		
 		if (equipbuff [3]) {
-			critChance = 0.01f;
+			speedBonus = 0.01f;
 		}else{
-			critChance = 0.0f;
+			speedBonus = 0.0f;
 		}
 
 		if (equipbuff [5]) {
@@ -433,9 +433,9 @@ public class btn_uictrl : MonoBehaviour {
 		}
 
 		if (equipbuff [8]) {
-			defenseMultiplier = 1.25f;
+			jumpMultiplier = 1.25f;
 		}else{
-			defenseMultiplier = 1f;
+			jumpMultiplier = 1f;
 		}
 	}
 }
