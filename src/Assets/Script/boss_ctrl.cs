@@ -191,19 +191,19 @@ public class boss_ctrl : MonoBehaviour {
     //召喚神螺塵
     public void skill_kaminali()
     {
-        int isNear = Random.Range(2,4);
-        if(isNear == 2)
+        int count = Random.Range(2,4);
+        if(count == 2)
         {
-            for(int i = 0; i < isNear; i++)
+            for(int i = 0; i < count; i++)
             {
-                GameObject toki = Instantiate(tama[0], act3_tpoint[1 + i*2].position, Quaternion.identity) as GameObject;
+                Instantiate(tama[0], act3_tpoint[1 + i*2].position, Quaternion.identity);
             }
         }
         else
         {
-            for (int i = 0; i < isNear; i++)
+            for (int i = 0; i < count; i++)
             {
-                GameObject toki = Instantiate(tama[0], act3_tpoint[0 + i*2].position, Quaternion.identity) as GameObject;
+                Instantiate(tama[0], act3_tpoint[0 + i*2].position, Quaternion.identity);
             }
         }
     }
@@ -212,58 +212,58 @@ public class boss_ctrl : MonoBehaviour {
     {
         for(int i = 0; i < 3; i++)
         {
-            GameObject se = Instantiate(tama[1], act4_tpoint.position, Quaternion.identity) as GameObject;
-            se.transform.eulerAngles = new Vector3(0.0f,0.0f,-40.0f + (i*40)); 
+            GameObject sk = Instantiate(tama[1], act4_tpoint.position, Quaternion.identity) as GameObject;
+            sk.transform.eulerAngles = new Vector3(0.0f,0.0f,-40.0f + (i*40)); 
             if (face_left)
             {
-                se.GetComponent<boss_sk4>().set_lr(-1);
+                sk.GetComponent<boss_sk4>().set_lr(-1);
             }
             else
             {
-                se.GetComponent<boss_sk4>().set_lr(1);
+                sk.GetComponent<boss_sk4>().set_lr(1);
             }
         }
     }
     //飛針
     public void skill_sword()
     {
-        GameObject yn = Instantiate(tama[2], act5_tpoint.position, Quaternion.identity) as GameObject;
+        GameObject sk = Instantiate(tama[2], act5_tpoint.position, Quaternion.identity) as GameObject;
         if (face_left)
         {
-            yn.GetComponent<boss_sk5>().set_lr(-1);
+            sk.GetComponent<boss_sk5>().set_lr(-1);
         }
         else
         {
-            yn.GetComponent<boss_sk5>().set_lr(1);
+            sk.GetComponent<boss_sk5>().set_lr(1);
         }
     }
     //霧隱之術：一百十八號苦無
     public void skill_kemuri()
     {
-        GameObject yn = Instantiate(tama[3], act6_tpoint.position, Quaternion.identity) as GameObject;
+        GameObject sk = Instantiate(tama[3], act6_tpoint.position, Quaternion.identity) as GameObject;
         if (face_left)
         {
-            yn.GetComponent<boss_sk6>().set_lr(-1);
+            sk.GetComponent<boss_sk6>().set_lr(-1);
         }
         else
         {
-            yn.GetComponent<boss_sk6>().set_lr(1);
+            sk.GetComponent<boss_sk6>().set_lr(1);
         }
     }
     //風遁：螺旋丸
     public void skill_mahoboru()
     {
-        GameObject ho = Instantiate(tama[4], act7_tpoint.position, Quaternion.identity) as GameObject;
-        int xxx = Random.Range(-150, 151);
-        ho.GetComponent<Rigidbody2D>().AddForce(new Vector2(xxx, 350.0f));
+        GameObject sk = Instantiate(tama[4], act7_tpoint.position, Quaternion.identity) as GameObject;
+        int x = Random.Range(-150, 151);
+        sk.GetComponent<Rigidbody2D>().AddForce(new Vector2(x, 350.0f));
     }
     //瞬身之術
     public void skill_beam()
     {
-        GameObject b = Instantiate(tama[5], act8_tpoint.position, Quaternion.identity) as GameObject;//生成一閃
+        GameObject sk = Instantiate(tama[5], act8_tpoint.position, Quaternion.identity) as GameObject;//生成一閃
         if (!face_left)
         {
-            b.GetComponent<boss_sk8>().set_lr(1);//實際面朝左 or 面朝右
+            sk.GetComponent<boss_sk8>().set_lr(1);//實際面朝左 or 面朝右
         }
     }
     //移動
@@ -349,7 +349,7 @@ public class boss_ctrl : MonoBehaviour {
             int hurt = (int)deta[0];
             now_hp -= hurt;
             beatk_sound.Play();
-            GameObject e = Instantiate(particle_beatk, this.transform.position, Quaternion.identity) as GameObject;
+            Instantiate(particle_beatk, this.transform.position, Quaternion.identity);
             ebuff_check();
             show_hittext(hurt, 1);
             show_hp();
