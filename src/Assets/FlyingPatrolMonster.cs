@@ -85,7 +85,7 @@ public class FlyingPatrolMonster : monster
         if (Physics2D.OverlapArea(LeftSeePoint.position, RightSeePoint.position, LayerMask.GetMask("player")))
         {
             //atking
-            angry_time = 30f;
+            angry_time = add_angry_time;
             mode = 1;
         }
         else if (!Physics2D.OverlapArea(LeftSeePoint.position, RightSeePoint.position, LayerMask.GetMask("player")) && angry)

@@ -116,7 +116,7 @@ public class ShooterMonster2 : monster
     {
         if (Physics2D.OverlapArea(LeftSeePoint.position, RightSeePoint.position, LayerMask.GetMask("player")))
         {
-            angry_time = 30f;
+            angry_time = add_angry_time;
             if (Physics2D.OverlapArea(l_spoint.position, r_spoint.position, LayerMask.GetMask("player")))
             {
                 mode = 2;

@@ -116,7 +116,7 @@ public class ShootingJumperMonster : monster
         if (Physics2D.OverlapArea(LeftSeePoint.position, RightSeePoint.position, LayerMask.GetMask("player")))
         {
             //atking
-            angry_time = 30f;
+            angry_time = add_angry_time;
             mode = 2;
         }
         else if (angry)

@@ -18,7 +18,7 @@ public class system_btn : MonoBehaviour {
     {
         PlayerPrefs.DeleteAll();
 
-        int[] celldeta = new int[44];
+        int[] celldeta = new int[btn_uictrl.mybag.Length];
 
         for (int i = 0; i < celldeta.Length; i++)
         {

@@ -56,6 +56,7 @@ namespace UnityEngine
 
     public static class Mathf
     {
+        public const float Deg2Rad = (float)Math.PI / 180f;
         public static float Abs(float f) => Math.Abs(f);
         public static int Abs(int i) => Math.Abs(i);
         public static float Atan(float f) => (float)Math.Atan(f);

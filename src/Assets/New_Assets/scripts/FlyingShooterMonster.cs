@@ -128,7 +128,7 @@ public class FlyingShooterMonster : monster {
 	{
 		if(Physics2D.OverlapArea(LeftSeePoint.position, RightSeePoint.position, LayerMask.GetMask("player")))
 		{
-			angry_time = 30; //30초동안 캐릭터를 봤으니 화가 남
+			angry_time = add_angry_time; //30초동안 캐릭터를 봤으니 화가 남
 			mode = 2;
 		}
 		else if(!Physics2D.OverlapArea(LeftSeePoint.position, RightSeePoint.position, LayerMask.GetMask("player")) && angry) // 아직 화난 시간이 남았을때

@@ -20,7 +20,7 @@ public class wp_06 : MonoBehaviour {
 			else
 				HpMpController.nowmp -= mana;
 			Vector3 mou = Input.mousePosition - Camera.main.WorldToScreenPoint(transform.position);
-			float angle = Mathf.Atan(mou.y/Mathf.Abs(mou.x))/0.017453292f;
+			float angle = Mathf.Atan(mou.y/Mathf.Abs(mou.x))/Mathf.Deg2Rad;
 			angle = GetComponentInParent<PlayerCtrl>().face_left?180-angle:angle;
 			angle -=20;
 			for(int i=0;i<3;i++){

@@ -21,7 +21,7 @@ public class wp_10 : MonoBehaviour {
 			for(int j=0;j<how_tama;j++){
 				GameObject m_tama = Instantiate(tama, shoot_point.position, Quaternion.identity) as GameObject;
 				Vector3 mou = Input.mousePosition - Camera.main.WorldToScreenPoint(transform.position);
-				float angle = Mathf.Atan(mou.y/Mathf.Abs(mou.x))/0.017453292f;
+				float angle = Mathf.Atan(mou.y/Mathf.Abs(mou.x))/Mathf.Deg2Rad;
 				angle = GetComponentInParent<PlayerCtrl>().face_left?180-angle:angle;
 				angle +=j*10;
 				m_tama.SendMessage("go_fly",angle);
