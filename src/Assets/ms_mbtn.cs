@@ -34,7 +34,7 @@ public class ms_mbtn : MonoBehaviour
     {
         for (int j = 0; j < need_item.Length; j++)
         {
-            if (btn_uictrl.mitem_nm1[(int)Mathf.Floor(need_item[j] / 100) - 1] < need_item[j] % 100)//weapon can not make block
+            if (btn_uictrl.mitem_nm1[need_item[j] / 100 - 1] < need_item[j] % 100)//weapon can not make block
             { cmake = false; break; }
             else
             {
@@ -72,14 +72,14 @@ public class ms_mbtn : MonoBehaviour
             //the materials will be taken when you make the weapon;
             for (int i = 0; i < need_item.Length; i++)
             {
-                btn_uictrl.mitem_nm1[(int)Mathf.Floor(need_item[i] / 100) - 1] -= need_item[i] % 100;
-                if (btn_uictrl.mitem_nm1[(int)Mathf.Floor(need_item[i] / 100) - 1] <= 0)
+                btn_uictrl.mitem_nm1[need_item[i] / 100 - 1] -= need_item[i] % 100;
+                if (btn_uictrl.mitem_nm1[need_item[i] / 100 - 1] <= 0)
                 {
                     for (int j = 0; j < btn_uictrl.mybag.Length; j++)
                     {
                         if (btn_uictrl.mybag[j] != null)
                         {
-                            if (btn_uictrl.mybag[j].GetComponent<itemdeta>().mitemno == (int)Mathf.Floor(need_item[i] / 100))
+                            if (btn_uictrl.mybag[j].GetComponent<itemdeta>().mitemno == need_item[i] / 100)
                             {
                                 btn_uictrl.mybag[j] = null;
                                 break;

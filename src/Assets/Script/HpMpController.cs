@@ -29,9 +29,9 @@ public class HpMpController : MonoBehaviour {
 		else if (nowmp > maxmp)
 			nowmp = maxmp;
 
-		hpbar.GetComponent<RectTransform> ().localScale = new Vector3 ((float)nowhp / (float)maxhp , 1 , 1);
+		hpbar.GetComponent<RectTransform> ().localScale = new Vector3 ((float)nowhp / maxhp , 1 , 1);
 		hptext.GetComponent<Text> ().text = nowhp.ToString() + "/" + maxhp.ToString();
-		mpbar.GetComponent<RectTransform> ().localScale = new Vector3 ((float)nowmp / (float)maxmp , 1 , 1);
+		mpbar.GetComponent<RectTransform> ().localScale = new Vector3 ((float)nowmp / maxmp , 1 , 1);
 		mptext.GetComponent<Text> ().text = nowmp.ToString() + "/" + maxmp.ToString();
 
 		if (nowhp < maxhp / 5 && nowhp > 0) {

@@ -174,7 +174,7 @@ public class PlayerCtrl : MonoBehaviour {
     private void wasd()
     {
         //走路速度 = 基本走速 + 額外走速(裝備加成) * debuff造成的衰退倍率
-        w_speed = (0.03f + ((float)btn_uictrl.speedBonus)) * btn_uictrl.slowFactor;
+        w_speed = (0.03f + btn_uictrl.speedBonus) * btn_uictrl.slowFactor;
         wanim.SetFloat("runspeed", w_speed + 0.5f);
         ad = Input.GetAxis("Horizontal");
         //west_debuff

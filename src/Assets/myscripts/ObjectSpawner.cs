@@ -13,7 +13,7 @@ public class ObjectSpawner : MonoBehaviour {
 	IEnumerator start_make_obj(){
 		while(true){
 			yield return new WaitForSeconds(delay_time);
-			GameObject m_obj = Instantiate(make_obj, make_point.position, Quaternion.identity) as GameObject;
+			Instantiate(make_obj, make_point.position, Quaternion.identity);
 
 		}
 	}

@@ -8,7 +8,7 @@ public class vedio_play : MonoBehaviour {
 	private AudioSource AS_mov;
 	// Use this for initialization
 	void Start () {
-		GetComponent<UnityEngine.UI.RawImage>().texture = movTexture as MovieTexture;
+		GetComponent<UnityEngine.UI.RawImage>().texture = movTexture;
 		AS_mov = GetComponent<AudioSource>();
 		AS_mov.clip = movTexture.audioClip;
 		movTexture.Play();

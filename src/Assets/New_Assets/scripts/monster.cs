@@ -236,7 +236,7 @@ public class monster : MonoBehaviour {
 			int c = (int)deta[2];
 			Hp -= hurt;
 			beatk_sound.Play();
-			GameObject tp = Instantiate(particle_beatk, transform.position, Quaternion.identity) as GameObject;
+			Instantiate(particle_beatk, transform.position, Quaternion.identity);
 			if(Hp > 0)
 			{
 				StopCoroutine("be_hit_fly");
